@@ -1,0 +1,7 @@
+namespace GARVALIX
+{
+    /// <summary>
+    /// Character motion states.
+    /// </summary>
+    public enum MotionType { Stand, Walk, Run }
+}
