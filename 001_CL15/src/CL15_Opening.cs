@@ -307,10 +307,10 @@ namespace CL15
 
                 if (CL15D.GetInt(CL15D.FORMAT.MAP, syahon_num, DMAP.SEIRYOKU_INIT, i) == -1)
                 {
-                    tmp_kuroikiri_unitno = CobjFunc.GetRandomNum(23, 26);
+                    tmp_kuroikiri_unitno = JalvirixFunc.GetRandomNum(23, 26);
                     // HP is 50 shifted by GetRandomNum(-20, 20). Current and maximum HP start
                     // equal.
-                    int tmp_hp = 50 + CobjFunc.GetRandomNum(-20, 20);
+                    int tmp_hp = 50 + JalvirixFunc.GetRandomNum(-20, 20);
                     tmp_Kuroikiri.Add(
                             new UnitKroikiri(
                                 tmp_Kuroikiri.Count
@@ -337,11 +337,11 @@ namespace CL15
                     // In chapter 4 a point is skipped whenever GetRandomTrue(66) succeeds, so only
                     // some free points get a fog enemy. Their HP is 150 shifted by
                     // GetRandomNum(-40, 40).
-                    if (CobjFunc.GetRandomTrue(66))
+                    if (JalvirixFunc.GetRandomTrue(66))
                         continue;
-                    tmp_kuroikiri_unitno = CobjFunc.GetRandomNum(26, 28);
+                    tmp_kuroikiri_unitno = JalvirixFunc.GetRandomNum(26, 28);
 
-                    int tmp_hp = 150 + CobjFunc.GetRandomNum(-40, 40);
+                    int tmp_hp = 150 + JalvirixFunc.GetRandomNum(-40, 40);
                     tmp_Kuroikiri.Add(
                             new UnitKroikiri(
                                  tmp_Kuroikiri.Count
@@ -855,7 +855,7 @@ namespace CL15
                     break;
                 case Mode.MAIN_DRAW_OP: //主処理.
                     // Holding A speeds the scroll up 25 times.
-                    if (GV.P_Input.GetButtonData(BUTTONDATA.A) == BUTTONSTATUS.ON)
+                    if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.ON)
                         Timer += GV.P_Timer.GetDeltaTime() * 25f;
                     else
                         Timer += GV.P_Timer.GetDeltaTime();
@@ -893,7 +893,7 @@ namespace CL15
                 case Mode.FADEOUT: //フェードアウトして割り振り先にすすむ
                     // The timer keeps running during the fade out, so the opening text keeps
                     // scrolling under the white.
-                    if (GV.P_Input.GetButtonData(BUTTONDATA.A) == BUTTONSTATUS.ON)
+                    if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.ON)
                         Timer += GV.P_Timer.GetDeltaTime() * 25f;
                     else
                         Timer += GV.P_Timer.GetDeltaTime();
@@ -1007,18 +1007,18 @@ namespace CL15
         public override void End()
         {
             //描画の前
-            CobjFunc.End(TownBackTex);
-            CobjFunc.End(TownBackTex_Ending);
-            CobjFunc.End(TitleBackTex);
-            CobjFunc.End(MessageBackTex);
+            JalvirixFunc.End(TownBackTex);
+            JalvirixFunc.End(TownBackTex_Ending);
+            JalvirixFunc.End(TitleBackTex);
+            JalvirixFunc.End(MessageBackTex);
 
             //描画の後
-            CobjFunc.End(FadeinWhiteTex);
+            JalvirixFunc.End(FadeinWhiteTex);
 
             //メイン
-            CobjFunc.End(TitleTex);
-            CobjFunc.End(MessageTex);
-            CobjFunc.End(MessageTex_Ending);
+            JalvirixFunc.End(TitleTex);
+            JalvirixFunc.End(MessageTex);
+            JalvirixFunc.End(MessageTex_Ending);
 
             base.End();
         }

@@ -95,7 +95,7 @@ namespace CL15
         /// Write order must match Load exactly: tag, used flags, per-place choice flags, tag, event
         /// params, then TargetCoffeeNum only when the param list is non-empty.
         /// </summary>
-        public void Save(CobjSW sw)
+        public void Save(JalvirixSW sw)
         {
             sw.Write("EveIsAlready");
             sw.Write(IsAreadyCoffeeNum.Count.ToString());
@@ -135,7 +135,7 @@ namespace CL15
         /// Restores into EveParamList_OnlyForDataLoad, not EveParamList. MoveToCoffee(false) later
         /// copies it across through SetEventParam.
         /// </summary>
-        public void Load(CobjSR sr)
+        public void Load(JalvirixSR sr)
         {
             if (sr.ReadString(1) != "EveIsAlready")
                 MsgBox.Show("EveIsAlready命令が見つかりません");
@@ -192,7 +192,7 @@ namespace CL15
             }
             // GetRandomNum(0, Count) is used as an index into the list, so the upper bound is
             // taken as exclusive.
-            TargetCoffeeNum = notuse_already_list[CobjFunc.GetRandomNum(0, notuse_already_list.Count)];
+            TargetCoffeeNum = notuse_already_list[JalvirixFunc.GetRandomNum(0, notuse_already_list.Count)];
             IsAreadyCoffeeNum[TargetCoffeeNum] = 1;
 
             //IsAreadyCoffeeNumが全部1だったら、リセットする
@@ -285,7 +285,7 @@ namespace CL15
                     }
                     break;
                 case Mode.EVENT:
-                    if (GV.P_Input.GetButtonData(BUTTONDATA.B) == BUTTONSTATUS.PUSH)
+                    if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.ON)
                     {
                         CL15G.Sound.Play_CofeeSound(CL15SoundControler.COFFEE_SOUND.SELECT_POINT);
                         // Status -1 means no info frame is open, so B leaves the event; status 1
@@ -295,7 +295,7 @@ namespace CL15
                         else if (CL15G.MI.GetInfoWakuStatus() == 1)
                             CL15G.MI.CloseInfoWaku();
                     }
-                    if (GV.P_Input.GetButtonData(BUTTONDATA.A) == BUTTONSTATUS.PUSH && CL15G.MI.GetInfoWakuStatus() == 1)
+                    if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.ON && CL15G.MI.GetInfoWakuStatus() == 1)
                         CL15G.MI.CloseInfoWaku();
                     break;
                 case Mode.RETURNTO_COFFEE:
@@ -431,7 +431,7 @@ namespace CL15
             if (x < cur.X && cur.X < x + 20 && y < cur.Y && cur.Y < y + 20)
             {
                 cursel_num = 0;
-                if (GV.P_Input.GetButtonData(BUTTONDATA.A) == BUTTONSTATUS.PUSH)
+                if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.ON)
                     cursel_num = 1;
             }
             return cursel_num;
@@ -671,7 +671,7 @@ namespace CL15
                     //入力
                     if (cangetitem_num.Count != 0)
                     {
-                        getitem_num = cangetitem_num[CobjFunc.GetRandomNum(0, cangetitem_num.Count)];
+                        getitem_num = cangetitem_num[JalvirixFunc.GetRandomNum(0, cangetitem_num.Count)];
                         EveParamList[itemevenum][card_num].UpParam[0] = 2;
                         EveParamList[itemevenum][card_num].Target[0] = getitem_num;
                         EveParamList[itemevenum][card_num].UpRate[0] = 1;
@@ -695,14 +695,14 @@ namespace CL15
         }
         public override void End()
         {
-            CobjFunc.End(StatusText);
-            CobjFunc.End(FadeinoutTex);
-            CobjFunc.End(BackTex);
-            CobjFunc.End(EventPointTex);
-            CobjFunc.End(LocationNameTex);
-            CobjFunc.End(LocationNameBackTex);
-            CobjFunc.End(LocationInfoBackTex);
-            CobjFunc.End(MakousyouMark);
+            JalvirixFunc.End(StatusText);
+            JalvirixFunc.End(FadeinoutTex);
+            JalvirixFunc.End(BackTex);
+            JalvirixFunc.End(EventPointTex);
+            JalvirixFunc.End(LocationNameTex);
+            JalvirixFunc.End(LocationNameBackTex);
+            JalvirixFunc.End(LocationInfoBackTex);
+            JalvirixFunc.End(MakousyouMark);
             base.End();
         }
     }

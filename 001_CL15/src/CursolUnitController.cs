@@ -42,7 +42,7 @@ namespace CL15
                 Init();
                 SyoriType = TYPE.NO;
             }
-            else if(GV.P_Input.GetButtonData(BUTTONDATA.LEFT_CLICK) == BUTTONSTATUS.NOW_PUSH)
+            else if(GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
             {
                 switch (SyoriType)
                 {

@@ -35,7 +35,7 @@ namespace CL15
         }
         public static void End()
         {
-            CobjFunc.End(DebugText);
+            JalvirixFunc.End(DebugText);
         }
     }
 }

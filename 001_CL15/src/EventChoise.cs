@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
 using GARVALIX;
-using CD15C = CL15DC.DCommon;
-using CD15AC = CL15ADC.DCommon;
 
 namespace CL15
 {
@@ -215,13 +213,13 @@ namespace CL15
         }
         public void End()
         {
-            CobjFunc.End(MaryokutiTex);
-            CobjFunc.End(SuujiMesTex);
-            CobjFunc.End(TargetUnitMesTex);
-            CobjFunc.End(TargetSyahonMesTex);
-            CobjFunc.End(TargetItemMesTex);
-            CobjFunc.End(CostMojiTex);
-            CobjFunc.End(Button);
+            JalvirixFunc.End(MaryokutiTex);
+            JalvirixFunc.End(SuujiMesTex);
+            JalvirixFunc.End(TargetUnitMesTex);
+            JalvirixFunc.End(TargetSyahonMesTex);
+            JalvirixFunc.End(TargetItemMesTex);
+            JalvirixFunc.End(CostMojiTex);
+            JalvirixFunc.End(Button);
             Dispose();
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using GARVALIX;
-using CD15C = CL15DC.DCommon;
 
 namespace CL15
 {
@@ -28,7 +27,7 @@ namespace CL15
         public EventController()
         {
             //背景
-            CellPoint cp;
+            Tex2D cp;
             BackTex = new Tex2D[2];
             // The background is two quads side by side: 185+512 = 697, so the second 128-wide
             // strip starts exactly where the first ends.
@@ -192,14 +191,14 @@ namespace CL15
                 if (MaNum[1] != -1) posi_up = -30;
                 else posi_up = 22;
 
-                int mouth_copy_max = CL15D.GetInt(CL15D.FORMAT.EVENT, CurCoffeeNum, (DEVENT)((int)DEVENT.MOUTH_COPY_MAX + fpoint), EveSNum);
+                int mouth_copy_max = CL15D.GetInt(CL15D.FORMAT.EVENT, CurCoffeeNum, (DEVENT)((int)DEVENT.SAY_MA1_GRA + fpoint), EveSNum);
                 CharaTex[MaNum[i]].ChangeUseVertexNum(mouth_copy_max);
                 CharaTex[MaNum[i]].Draw(200, 98 + 95 * slide_cnt + posi_up, alpha);
                 CharaNameTex.ChangeUseVertexNum(MaNum[i]);
                 CharaNameTex.Draw(200, 215 + 95 * slide_cnt + posi_up, alpha);
 
                 FukidashiTex.Draw(280, 145 + 95 * slide_cnt + posi_up, alpha);
-                string mes = CL15D.GetString(CL15D.FORMAT.EVENT, CurCoffeeNum, (DEVENT)((int)DEVENT.MESSAGE_1 + fpoint), EveSNum);
+                string mes = CL15D.GetString(CL15D.FORMAT.EVENT, CurCoffeeNum, (DEVENT)((int)DEVENT.SAY_MA1_COMMENT + fpoint), EveSNum);
                 string[] stmp = mes.Split('\n');
                 int yofset = 0;
                 // Vertical centering inside the balloon: fewer lines start lower (1 line +27, 2
@@ -243,12 +242,12 @@ namespace CL15
         }
         public void End()
         {
-            CobjFunc.End(BackTex);
-            CobjFunc.End(CharaTex);
-            CobjFunc.End(CharaNameTex);
-            CobjFunc.End(FukidashiTex);
-            CobjFunc.End(KottouhinTex);
-            CobjFunc.End(TOrigDraw);
+            JalvirixFunc.End(BackTex);
+            JalvirixFunc.End(CharaTex);
+            JalvirixFunc.End(CharaNameTex);
+            JalvirixFunc.End(FukidashiTex);
+            JalvirixFunc.End(KottouhinTex);
+            JalvirixFunc.End(TOrigDraw);
             for (int i = 0; i < EChoise.Length; i++) EChoise[i].End();
         }
     }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using GARVALIX;
-using CD15C = CL15DC.DCommon;
-using CD15AC = CL15ADC.DCommon;
 
 namespace CL15
 {
@@ -80,8 +78,8 @@ namespace CL15
             // GetRandomNum(0,3) leaves out case 3 and GetRandomNum(0,4) leaves out case 4,
             // assuming the upper bound is exclusive like the Makousyou index draws.
             if (CL15D.GetInt(CL15D.FORMAT.LOCATION, 0, (object)DLOCATION.GET_ITEM, LocationNum) == 1) kotei_get = 5;
-            else if (Makousyou.Count == 2) kotei_get = CobjFunc.GetRandomNum(0, 3);
-            else kotei_get = CobjFunc.GetRandomNum(0, 4);
+            else if (Makousyou.Count == 2) kotei_get = JalvirixFunc.GetRandomNum(0, 3);
+            else kotei_get = JalvirixFunc.GetRandomNum(0, 4);
 
             int rnd;
             switch (kotei_get)
@@ -89,18 +87,18 @@ namespace CL15
                 // Cases 0, 3 and 4 need Makousyou to be non-empty, and case 4 needs at least two
                 // entries.
                 case 0:		//限界突破抗争をあげる
-                    rnd = CobjFunc.GetRandomNum(0, Makousyou.Count);
+                    rnd = JalvirixFunc.GetRandomNum(0, Makousyou.Count);
                     Target.Add(CL15C.UNIT_MAKOUSYOU_START + Makousyou[rnd]);
                     UpParam.Add(0);
                     UpRate.Add(1);
                     // Example: level 10, reduction 2, random 0 gives 8-2+0+15 = 21.
-                    Cost_Maryoku += 8 - maryoku_down + CobjFunc.GetRandomNum(-2, 2) + (int)(GameG_CL15.UnitList[Target[Target.Count - 1]].Lv * 1.5f);
+                    Cost_Maryoku += 8 - maryoku_down + JalvirixFunc.GetRandomNum(-2, 2) + (int)(GameG_CL15.UnitList[Target[Target.Count - 1]].Lv * 1.5f);
                     break;
                 case 1:		//レベルをあげる(1体)
-                    Target.Add(CobjFunc.GetRandomNum(0, CL15C.UNIT_NORMAL_END + 1));
+                    Target.Add(JalvirixFunc.GetRandomNum(0, CL15C.UNIT_NORMAL_END + 1));
                     UpParam.Add(0);
                     UpRate.Add(1);
-                    Cost_Maryoku += 9 + CobjFunc.GetRandomNum(-2, 2) + (int)(GameG_CL15.UnitList[Target[Target.Count - 1]].Lv * 1.5f);
+                    Cost_Maryoku += 9 + JalvirixFunc.GetRandomNum(-2, 2) + (int)(GameG_CL15.UnitList[Target[Target.Count - 1]].Lv * 1.5f);
                     break;
                 // When the second pick repeats the first, that unit gets +2 instead of a second
                 // target, and the level part of the cost is counted only once.
@@ -108,7 +106,7 @@ namespace CL15
                     for (int i = 0; i < 2; i++)
                     {
                         bool isdup = false;
-                        int rnd_unit = CobjFunc.GetRandomNum(0, CL15C.UNIT_NORMAL_END + 1);
+                        int rnd_unit = JalvirixFunc.GetRandomNum(0, CL15C.UNIT_NORMAL_END + 1);
                         if (Target.Count == 0) { }
                         else if (Target[0] == rnd_unit) isdup = true;
 
@@ -120,21 +118,21 @@ namespace CL15
                         }
                         else UpRate[0] = 2;
                     }
-                    Cost_Maryoku += 15 + CobjFunc.GetRandomNum(-4, 3);
+                    Cost_Maryoku += 15 + JalvirixFunc.GetRandomNum(-4, 3);
                     for (int i = 0; i < Target.Count; i++) Cost_Maryoku += (int)(GameG_CL15.UnitList[Target[i]].Lv * 1.5f);
                     break;
                 case 3:		//限界突破抗争+レベル
-                    rnd = CobjFunc.GetRandomNum(0, Makousyou.Count);
+                    rnd = JalvirixFunc.GetRandomNum(0, Makousyou.Count);
                     Target.Add(CL15C.UNIT_MAKOUSYOU_START + Makousyou[rnd]);
                     UpParam.Add(0);
                     UpRate.Add(1);
-                    Target.Add(CobjFunc.GetRandomNum(0, CL15C.UNIT_NORMAL_END + 1));
+                    Target.Add(JalvirixFunc.GetRandomNum(0, CL15C.UNIT_NORMAL_END + 1));
                     UpParam.Add(0);
                     UpRate.Add(1);
                     for (int i = 0; i < Target.Count; i++)
                     {
                         int rr;
-                        rr = 7 + CobjFunc.GetRandomNum(-2, 2) + (int)(GameG_CL15.UnitList[Target[i]].Lv * 1.5f);
+                        rr = 7 + JalvirixFunc.GetRandomNum(-2, 2) + (int)(GameG_CL15.UnitList[Target[i]].Lv * 1.5f);
                         if (i == 0) rr -= maryoku_down;
                         Cost_Maryoku += rr;
                     }
@@ -146,7 +144,7 @@ namespace CL15
                         UpParam.Add(0);
                         UpRate.Add(1);
                     }
-                    Cost_Maryoku += 15 + CobjFunc.GetRandomNum(-4, 3);
+                    Cost_Maryoku += 15 + JalvirixFunc.GetRandomNum(-4, 3);
                     // Example: levels 10 and 20 with reduction 1 give 15+r+(20-2)+(40-2) = 71+r.
                     for (int i = 0; i < Target.Count; i++) Cost_Maryoku += (int)(GameG_CL15.UnitList[Target[i]].Lv * 2) - (maryoku_down * 2);
                     break;
@@ -163,7 +161,7 @@ namespace CL15
         /// Layout: count, both costs, then three lists of count ints each. Load reads count items
         /// from each list, so the three lists must stay the same length.
         /// </summary>
-        public void Save(CobjSW sw)
+        public void Save(JalvirixSW sw)
         {
             sw.Write(Target.Count);
             sw.Write(Cost_Maryoku);
@@ -172,7 +170,7 @@ namespace CL15
             for (int i = 0; i < UpParam.Count; i++) sw.Write(UpParam[i]);
             for (int i = 0; i < UpRate.Count; i++) sw.Write(UpRate[i]);
         }
-        public void Load(CobjSR sr)
+        public void Load(JalvirixSR sr)
         {
             Target = new List<int>();
             UpParam = new List<int>();

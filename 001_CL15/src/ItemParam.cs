@@ -47,7 +47,7 @@ namespace CL15
 		/// <summary>
 		/// Field order here must match Load exactly; the stream has no tags between values.
 		/// </summary>
-		public void Save( CobjSW sw )
+		public void Save( JalvirixSW sw )
 		{
 			sw.Write( DataSNum );
 			sw.Write( ListNum );
@@ -56,7 +56,7 @@ namespace CL15
 			sw.Write( UseFlag );
 		}
 
-		public void Load( CobjSR sr )
+		public void Load( JalvirixSR sr )
 		{
 			DataSNum	= sr.ReadInt(1);
 			ListNum		= sr.ReadInt(1);
@@ -123,7 +123,7 @@ namespace CL15
 			case "魔力真髄":
 				ret = 0f;
 				// Each level rolls once at 80%, so the result ranges from 0 to Level.
-				for( int i=0; i<Level; i++ ) if( CobjFunc.GetRandomTrue(80) ) ret++; //1アップの可能性があるのでfloat
+				for( int i=0; i<Level; i++ ) if( JalvirixFunc.GetRandomTrue(80) ) ret++; //1アップの可能性があるのでfloat
 				break;
 			default:
 				System.Windows.Forms.MessageBox.Show( "処理未実装のアイテムです："+Name );

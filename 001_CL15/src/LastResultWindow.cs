@@ -72,7 +72,7 @@ namespace CL15
             WakuAlpha[0] = 255f;
             // The press is only checked once the frame is fully shown, so a press during the
             // fade-in does not advance.
-            if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.BUTTON_0) == GARVALIX.BUTTONSTATUS.DOWN)
+            if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.MOUSELEFT) == GARVALIX.BUTTONSTATUS.ON)
               CurStatus = DRAW_STATUS.RESULT_FADEIN_1;
           }
           break;
@@ -89,7 +89,7 @@ namespace CL15
           break;
 
         case DRAW_STATUS.RESULT_2:
-          if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.BUTTON_0) == GARVALIX.BUTTONSTATUS.DOWN)
+          if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.MOUSELEFT) == GARVALIX.BUTTONSTATUS.ON)
             CurStatus = DRAW_STATUS.OTHERS_3;
           break;
 
@@ -99,7 +99,7 @@ namespace CL15
           if (WakuAlpha[2] > 255f)
           {
             WakuAlpha[2] = 255f;
-            if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.BUTTON_0) == GARVALIX.BUTTONSTATUS.DOWN)
+            if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.MOUSELEFT) == GARVALIX.BUTTONSTATUS.ON)
               CurStatus = DRAW_STATUS.HANTEI_4;
           }
           break;
@@ -110,7 +110,7 @@ namespace CL15
           if (WakuAlpha[3] > 255f)
           {
             WakuAlpha[3] = 255f;
-            if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.BUTTON_0) == GARVALIX.BUTTONSTATUS.DOWN)
+            if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.MOUSELEFT) == GARVALIX.BUTTONSTATUS.ON)
               CurStatus = DRAW_STATUS.FADEOUT_5;
           }
           break;
@@ -169,14 +169,14 @@ namespace CL15
     
     public void End()
     {
-      CobjFunc.End(ZenteiWakuTex);
-      CobjFunc.End(ResultBonusWakuTex);
-      CobjFunc.End(OthersWakuTex);
-      CobjFunc.End(HanteiWakuTex);
-      CobjFunc.End(BlackBackTex);
-      CobjFunc.End(BlackText);
-      CobjFunc.End(RedText);
-      CobjFunc.End(BlueText);
+      JalvirixFunc.End(ZenteiWakuTex);
+      JalvirixFunc.End(ResultBonusWakuTex);
+      JalvirixFunc.End(OthersWakuTex);
+      JalvirixFunc.End(HanteiWakuTex);
+      JalvirixFunc.End(BlackBackTex);
+      JalvirixFunc.End(BlackText);
+      JalvirixFunc.End(RedText);
+      JalvirixFunc.End(BlueText);
     }
   }
 

@@ -355,7 +355,7 @@ namespace CL15
                     break;
 
                 case Mode.UNITWINDOW:
-                    if (GV.P_Input.GetButtonData(BUTTONDATA.COBJ_MBUTTON_RIGHT) == BUTTONSTATUS.LAP)
+                    if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT)
                     {
                         CurMode = Mode.UNITWINDOW_OUT;
                         draw = true;
@@ -589,19 +589,19 @@ namespace CL15
 
         public void End()
         {
-            CobjFunc.End(UnitSelectWindowTex);
-            CobjFunc.End(UnitSelectWidnowPartTex);
-            CobjFunc.End(SeiryokuWakuSuuji);
-            CobjFunc.End(SeiryokuNameTex);
-            CobjFunc.End(TihouSeiryokuNameNumTex);
-            CobjFunc.End(SeiryokuInfoBackTex);
-            CobjFunc.End(SelectSeiryokuInfoTex);
-            CobjFunc.End(MainButton);
-            CobjFunc.End(SystemButton);
-            CobjFunc.End(SystemWakuTex);
-            CobjFunc.End(TextDraw);
-            CobjFunc.End(InfoWakuTex);
-            CobjFunc.End(MainButtonTextTex);
+            JalvirixFunc.End(UnitSelectWindowTex);
+            JalvirixFunc.End(UnitSelectWidnowPartTex);
+            JalvirixFunc.End(SeiryokuWakuSuuji);
+            JalvirixFunc.End(SeiryokuNameTex);
+            JalvirixFunc.End(TihouSeiryokuNameNumTex);
+            JalvirixFunc.End(SeiryokuInfoBackTex);
+            JalvirixFunc.End(SelectSeiryokuInfoTex);
+            JalvirixFunc.End(MainButton);
+            JalvirixFunc.End(SystemButton);
+            JalvirixFunc.End(SystemWakuTex);
+            JalvirixFunc.End(TextDraw);
+            JalvirixFunc.End(InfoWakuTex);
+            JalvirixFunc.End(MainButtonTextTex);
         }
 
 
@@ -654,7 +654,7 @@ namespace CL15
                 int cursolstatus = CL15G.UMark.GetCursolStatus(curpoint.X, curpoint.Y, posx, defy + 6);
                 // Any status other than -1 accepts a click, while only status 0 counts as hover
                 // for the highlight.
-                if (cursolstatus != -1 && GV.P_Input.GetButtonData(BUTTONDATA.COBJ_MBUTTON_LEFT)==BUTTONSTATUS.PUSH && 
+                if (cursolstatus != -1 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT)==BUTTONSTATUS.ON && 
                     cursel_listnum == -1)
                 {
                     ret = i;
@@ -679,7 +679,7 @@ namespace CL15
                     if (MasterunitList[i].CurSeishinCost > GameG_CL15.Seishin) continue;
                     if (CL15G.MapPoCont.CheckCanSelectMakousyouForList(i) == false) continue;
                     int cursolstatus = CL15G.UMark.GetCursolStatus(curpoint.X, curpoint.Y, posx, defy + 6);
-                    if (cursolstatus != -1 && GV.P_Input.GetButtonData(BUTTONDATA.COBJ_MBUTTON_LEFT) == BUTTONSTATUS.PUSH &&
+                    if (cursolstatus != -1 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.ON &&
                         cursel_listnum == -1)
                     {
                         ret2 = i;

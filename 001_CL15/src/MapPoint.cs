@@ -152,7 +152,7 @@ namespace CL15
         /// <summary>
         /// Save・Loadメソッド　ユニットデータのみ(①をみてください)
         /// </summary>
-        public void Save(CobjSW sw)
+        public void Save(JalvirixSW sw)
         {
            sw.Write(CurSeiryoku);
 
@@ -162,7 +162,7 @@ namespace CL15
                 Unit[i].Save(sw);
         }
 
-        public void Load(CobjSR sr)
+        public void Load(JalvirixSR sr)
         {
             // Load reads the fields in the same order Save wrote them. A stored count above the
             // two built slots would run past the end of Unit.
@@ -371,7 +371,7 @@ namespace CL15
             bool isbiyori = false;
             // On the random outcome the search prefers points held by the player; otherwise it
             // just takes the highest ratio.
-            if (CobjFunc.GetRandomTrue(1))
+            if (JalvirixFunc.GetRandomTrue(1))
                 isbiyori = true;
             for (int i = 0; i < Enemy_PowerRatio_Surrond.Length; i++)
             {
@@ -458,7 +458,7 @@ namespace CL15
                 else if (polist[Enemy_AttackTargetPoint].Unit[1].BaseUnitNum == CL15C.NOUNIT)
                     Enemy_AttackTargetPointPart = 0;
                 else
-                    Enemy_AttackTargetPointPart = CobjFunc.GetRandomNum(0, 2);
+                    Enemy_AttackTargetPointPart = JalvirixFunc.GetRandomNum(0, 2);
             }
         }
 

@@ -167,10 +167,10 @@ namespace CL15
                         tmp1 = mplist[i].CurSeiryoku;
                         if (GameG_CL15.SeiryokuList[mplist[i].CurSeiryoku].SType == SeiryokuParam.SeiryokuType.MAIN)
                         {
-                            // Here PUSH (held) is tested rather than PUSH_MOMENT, so the click
+                            // Here ON (held) is tested rather than LEFT (the release frame), so the click
                             // counts on every frame the button is held.
-                            if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) ==
-                                BUTTONSTATUS.PUSH && y < CL15G.WindowHeight - 31)
+                            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) ==
+                                BUTTONSTATUS.ON && y < CL15G.WindowHeight - 31)
                                 select_decision_po_num = tmp1;
                         }
                     }
@@ -497,13 +497,13 @@ namespace CL15
 							// missed, so points after it are not tested.
 							if (select_popart_num == -1)
 								break;
-							if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) ==
-								BUTTONSTATUS.PUSH_MOMENT && mousey < CL15G.WindowHeight - 31)
+							if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) ==
+								BUTTONSTATUS.LEFT && mousey < CL15G.WindowHeight - 31)
 							{select_po_num = curs_po_num;sel_po_part = select_popart_num;
 							curstatus = 0;
 							}//mousey < CL15G.WindowHeight - 31は、ウィンドウの戦略モード画面から変位したときのバグ防止
-							else if (GV.P_Input.GetButtonData(BUTTONDATA.LEFT) ==
-								BUTTONSTATUS.PUSH && prev == -1 && curunitstatus == CursolUnitController.TYPE.NO)
+							else if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) ==
+								BUTTONSTATUS.ON && prev == -1 && curunitstatus == CursolUnitController.TYPE.NO)
 							{
 								curstatus = 1;
 								select_po_num = curs_po_num;
@@ -742,10 +742,10 @@ namespace CL15
         /// </summary>
         public void End()
         {
-            CobjFunc.End(MapPointPartTex);
-            CobjFunc.End(SeiryokuNameTex);
-            CobjFunc.End(MapPointTex);
-            CobjFunc.End(DokurituSNumTex);
+            JalvirixFunc.End(MapPointPartTex);
+            JalvirixFunc.End(SeiryokuNameTex);
+            JalvirixFunc.End(MapPointTex);
+            JalvirixFunc.End(DokurituSNumTex);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace CL15
         {
 
             // プログラムの状態 debugかそうでないか
-            GARVALIX.CobjMain.STATUS_PROGRAM Pstatus = GARVALIX.CobjMain.STATUS_PROGRAM.RELEASE;
+            GARVALIX.CobjMain.STATUS_PROGRAM Pstatus = GARVALIX.CobjMain.STATUS_PROGRAM.NORMAL;
 
 
             // メインタスクの作成

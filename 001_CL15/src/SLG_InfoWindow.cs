@@ -217,7 +217,7 @@ namespace CL15
             CurLastWindowAlpha += GV.P_Timer.GetDeltaTime() * 5f;
             if (CurLastWindowAlpha > 1.0f) CurLastWindowAlpha = 1.0f;
 
-            if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.BUTTON_0) == GARVALIX.BUTTONSTATUS.PRS)
+            if (GV.P_Input.GetButtonData(GARVALIX.BUTTONDATA.MOUSELEFT) == GARVALIX.BUTTONSTATUS.LEFT)
             {
               // Button presses are ignored until the current block is fully visible, so a held or
               // repeated press cannot skip a block mid-fade.
@@ -371,10 +371,10 @@ namespace CL15
     // 終了処理
     public void End()
     {
-      CobjFunc.End(WhiteBackTex);
-      CobjFunc.End(BlackBackTex);
-      CobjFunc.End(TurnEndWindowTex);
-      CobjFunc.End(LastWindowTex);
+      JalvirixFunc.End(WhiteBackTex);
+      JalvirixFunc.End(BlackBackTex);
+      JalvirixFunc.End(TurnEndWindowTex);
+      JalvirixFunc.End(LastWindowTex);
       LastMessageCont.End();
 
       // 数字
@@ -600,10 +600,10 @@ namespace CL15
 
       public void End()
       {
-        CobjFunc.End(RankTex);
-        CobjFunc.End(TextDraw_Black);
-        CobjFunc.End(TextDraw_Red);
-        CobjFunc.End(TextDraw_Blue);
+        JalvirixFunc.End(RankTex);
+        JalvirixFunc.End(TextDraw_Black);
+        JalvirixFunc.End(TextDraw_Red);
+        JalvirixFunc.End(TextDraw_Blue);
         Dispose();
       }
     }

@@ -46,7 +46,7 @@ namespace CL15
                             if (polist[i].Unit[p].CurHP <= 0) polist[i].Unit[p].CurHP = 1;
                             break;
                         case UnitParam.UNIT_STATUS.CONFUSE:
-                            if (CobjFunc.GetRandomTrue(40)) polist[i].Unit[p].Status = UnitParam.UNIT_STATUS.NORMAL;
+                            if (JalvirixFunc.GetRandomTrue(40)) polist[i].Unit[p].Status = UnitParam.UNIT_STATUS.NORMAL;
                             break;
                         default :
                             polist[i].Unit[p].Status = UnitParam.UNIT_STATUS.NORMAL;
@@ -58,7 +58,7 @@ namespace CL15
                     int skill_rate = CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.SKILL_RATE, polist[i].Unit[p].BaseUnitNum);
                     // The skill is rolled with a 0–100 roll. When it succeeds, the skill status
                     // overwrites the status settled above.
-                    if (CobjFunc.GetRandomNum(0, 100) < skill_rate)
+                    if (JalvirixFunc.GetRandomNum(0, 100) < skill_rate)
                     {
                         switch (skill_id)
                         {
@@ -234,7 +234,7 @@ namespace CL15
                 }
 
                 int kurokiri_rate = CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_HASSEI_RATE, GameG_CL15.CurSyahon);
-                bool can_set_rare_unit = CobjFunc.GetRandomTrue(kurokiri_rate);
+                bool can_set_rare_unit = JalvirixFunc.GetRandomTrue(kurokiri_rate);
                 // This uses the non-short-circuit &, so the rare-unit roll runs for every order
                 // whether or not the slot is empty.
                 if (polist[E_Think.E_Order[i].TargetPoint].Unit[E_Think.E_Order[i].TargetPointPart].BaseUnitNum == CL15C.NOUNIT & can_set_rare_unit)
@@ -242,9 +242,9 @@ namespace CL15
                     // The special unit's number is drawn from just past UNIT_MAKOUSYOU_END up to
                     // the map's maximum. Its HP is reduced by the item value, with a minimum of
                     // 15.
-                    int olimit_num = CobjFunc.GetRandomNum(CL15C.UNIT_MAKOUSYOU_END + 1, CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_MAXNUM,GameG_CL15.CurSyahon)+1);
+                    int olimit_num = JalvirixFunc.GetRandomNum(CL15C.UNIT_MAKOUSYOU_END + 1, CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_MAXNUM,GameG_CL15.CurSyahon)+1);
                     int ohp = CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_HP, GameG_CL15.CurSyahon);
-                    ohp -= (int)GameG_CL15.ItemList[(int)ItemData.ITEM.I_VOLCANO].ItemSyoriCalc();
+                    ohp -= (int)GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Taiyou_No_Kagami].ItemSyoriCalc();
                     if (ohp < 15) ohp = 15;
 
                     CL15G.MapPoCont.SetUnit(E_Think.E_Order[i].TargetPoint, E_Think.E_Order[i].TargetPointPart, olimit_num, ohp, true, GameG_CL15.CurSeiryoku, GameG_CL15.PlayerSeiryoku);
@@ -612,14 +612,14 @@ namespace CL15
                     if (polist[to_point].CurSeiryoku == GameG_CL15.PlayerSeiryoku)
                     {
                         if (polist[i].Enemy_ImportanceForAttackPoint < -0.2f) is_ignore = true;
-                        else if (CobjFunc.GetRandomTrue(80) && polist[i].Enemy_ImportanceForAttackPoint < 0.2f) is_ignore = true;
+                        else if (JalvirixFunc.GetRandomTrue(80) && polist[i].Enemy_ImportanceForAttackPoint < 0.2f) is_ignore = true;
                     }
                     else if (GameG_CL15.SeiryokuList[GameG_CL15.MapPoList[to_point].CurSeiryoku].IsNextToPlayerSeiryoku)
                     {
                         //攻撃できるポイント（重要度）にプレイヤー担当のポイントがあり、かつプレイヤーと隣接している場合は、全力で攻める
 
                         if (polist[i].Enemy_ImportanceForAttackPoint < 0.2f) is_ignore = true;
-                        else if (CobjFunc.GetRandomTrue(50)) is_ignore = true;
+                        else if (JalvirixFunc.GetRandomTrue(50)) is_ignore = true;
                     }
                     else if (GameG_CL15.SeiryokuList[seiryoku].IsNextToPlayerSeiryoku)
                     {
@@ -1353,7 +1353,7 @@ namespace CL15
                 // A STATUS_CHANGE of -1 means the unit never inflicts a status, so no roll is
                 // made.
                 if (change_status == -1) return -1;
-                if (CobjFunc.GetRandomTrue(change_rate)) return change_status;
+                if (JalvirixFunc.GetRandomTrue(change_rate)) return change_status;
                 return -1;
             }
 
@@ -1939,17 +1939,17 @@ namespace CL15
                     //アイテムによるダメージ補正処理を入れる
                     if (isattack && polist[BasePoNum].CurSeiryoku == GameG_CL15.PlayerSeiryoku)
                     {
-                        other_param = GameG_CL15.ItemList[(int)ItemData.ITEM.I_ATTACK_UP].ItemSyoriCalc();
+                        other_param = GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Honoo_No_Yubiwa].ItemSyoriCalc();
                     }
                     else if (isattack && polist[TargetPoNum].CurSeiryoku == GameG_CL15.PlayerSeiryoku)
                     {
-                        other_param = GameG_CL15.ItemList[(int)ItemData.ITEM.I_DIFFENCE_UP].ItemSyoriCalc();
+                        other_param = GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Sabita_Tokei].ItemSyoriCalc();
                     }
                     // For a counter by a GHOST base unit, the item value is subtracted from the
                     // multiplier, not multiplied into it.
                     if (!isattack && CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, polist[BasePoNum].Unit[BasePoPartNum].BaseUnitNum) == (int)UNIT_TYPE.GHOST)
                     {
-                        other_param -= GameG_CL15.ItemList[(int)ItemData.ITEM.I_GROUND].ItemSyoriCalc();
+                        other_param -= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Fushigi_Na_Kirakira].ItemSyoriCalc();
                     }
 
                     // A main attack uses the attacker's status boost, the target's guard statuses
@@ -2034,19 +2034,19 @@ namespace CL15
                         else
                         {
                             magic_cut /= 4.0f;
-                            magic_cut *= GameG_CL15.ItemList[(int)ItemData.ITEM.I_ELECTRIC].ItemSyoriCalc();
+                            magic_cut *= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Inazuma_No_Tanken].ItemSyoriCalc();
                         }
                     }
                     else if (isattack && CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, attack_unit.BaseUnitNum) == (int)UNIT_TYPE.ELECTRIC)
                     {
                         if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, diffence_unit.BaseUnitNum) == (int)UNIT_TYPE.GHOST) magic_cut /= 2.0f;
-                        magic_cut *= GameG_CL15.ItemList[(int)ItemData.ITEM.I_ELECTRIC_SKIN].ItemSyoriCalc();
+                        magic_cut *= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Bannou_Yaku].ItemSyoriCalc();
 
                     }
                     else if (!isattack && CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, attack_unit.BaseUnitNum) == (int)UNIT_TYPE.ELECTRIC)
                     {
                         if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, diffence_unit.BaseUnitNum) == (int)UNIT_TYPE.GHOST) magic_cut /= 2.0f;
-                        magic_cut *= GameG_CL15.ItemList[(int)ItemData.ITEM.I_ELECTRIC_SKIN].ItemSyoriCalc();
+                        magic_cut *= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Bannou_Yaku].ItemSyoriCalc();
                     }
                     else if (!isattack && CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, diffence_unit.BaseUnitNum) == (int)UNIT_TYPE.ELECTRIC)
                     {
@@ -2054,7 +2054,7 @@ namespace CL15
                         else
                         {
                             magic_cut /= 4.0f;
-                            magic_cut *= GameG_CL15.ItemList[(int)ItemData.ITEM.I_ELECTRIC].ItemSyoriCalc();
+                            magic_cut *= GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Inazuma_No_Tanken].ItemSyoriCalc();
                         }
                     }
 
@@ -2370,7 +2370,7 @@ namespace CL15
                     break;
                 case MODE.SELECT_SYAHON:
 
-                    GameG_CL15.Map.MapMoveCalc(ref GameG_CL15.MapMove.X, ref GameG_CL15.MapMove.Y, (GV.P_Input.GetButtonData(BUTTONDATA.B_TAG) == BUTTONSTATUS.DOWN));
+                    GameG_CL15.Map.MapMoveCalc(ref GameG_CL15.MapMove.X, ref GameG_CL15.MapMove.Y, (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.ON));
 
                     
                     if (NextMovetoMapNum >= 0)
@@ -2443,7 +2443,7 @@ namespace CL15
                     break;
                 case MODE.SELECT_SEIRYOKU:
 
-                    GameG_CL15.Map.MapMoveCalc(ref GameG_CL15.MapMove.X, ref GameG_CL15.MapMove.Y, (GV.P_Input.GetButtonData(BUTTONDATA.B_TAG) == BUTTONSTATUS.DOWN));
+                    GameG_CL15.Map.MapMoveCalc(ref GameG_CL15.MapMove.X, ref GameG_CL15.MapMove.Y, (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.ON));
 
 
                     if (F2_SelectedSeiryoku != -1)
@@ -2563,12 +2563,12 @@ namespace CL15
                     if (FirstWindowAlpha < 0)
                     {
                         // The revive item is worked out once, when the scenario starts.
-                        GameG_CL15.ItemList[ (int)ItemData.ITEM.I_HUKKATU].ItemSyoriCalc();
+                        GameG_CL15.ItemList[ (int)ItemParam.ITEM_NAME.Atarashii_Note].ItemSyoriCalc();
                         FuncNumber = 4;
                         CurMode = MODE.SLG_MAIN;
                         CL15G.MI.InitSetForSLG();
 
-                        CL15G.Music.Play((CL15MusicContoroler.MUSIC_TYPE)(CL15MusicContoroler.MUSIC_TYPE.M_GAME_SYAHON_1 + GameG_CL15.CurSyahon), true);
+                        CL15G.Music.Play((CL15MusicContoroler.MUSIC_TYPE)(CL15MusicContoroler.MUSIC_TYPE.SLG_0 + GameG_CL15.CurSyahon), true);
                     }
                     break;
 
@@ -2667,7 +2667,7 @@ namespace CL15
                     else if (mapnum != -1) CurMode = MODE.SLG_MAPLOAD_WAIT;
                     else CurMode = MODE.SLG_FADIN_FROM_SAVELOAD;
 
-                    CL15G.Music.Play((CL15MusicContoroler.MUSIC_TYPE)(CL15MusicContoroler.MUSIC_TYPE.M_GAME_SYAHON_1 + GameG_CL15.CurSyahon), true);
+                    CL15G.Music.Play((CL15MusicContoroler.MUSIC_TYPE)(CL15MusicContoroler.MUSIC_TYPE.SLG_0 + GameG_CL15.CurSyahon), true);
                     break;
             }
         }
@@ -2685,8 +2685,8 @@ namespace CL15
 
             CurUnitCont.End();
 
-            CobjFunc.End(FadeinWhiteTex);
-            CobjFunc.End(WhiteBackTex);
+            JalvirixFunc.End(FadeinWhiteTex);
+            JalvirixFunc.End(WhiteBackTex);
 
             base.End();
 
@@ -2734,7 +2734,7 @@ namespace CL15
                             break;
                         case 1:
                             //情報枠のメッセージを閉じる
-                            if (GV.P_Input.GetButtonData(BUTTONDATA.B_TAG) == BUTTONSTATUS.UP || GV.P_Input.GetButtonData(BUTTONDATA.B_B) == BUTTONSTATUS.UP) CL15G.MI.CloseInfoWaku();
+                            if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.LEFT || GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT) CL15G.MI.CloseInfoWaku();
 
                             is_hojyoDraw = true;
                             break;
@@ -2745,7 +2745,7 @@ namespace CL15
 
                     // An automatic map pan takes priority. Drag scrolling runs only when no pan is
                     // active.
-                    if (!CL15G.MapMoveCont.CalcMove(GameG_CL15.MapPoList, ref GameG_CL15.MapMove.X, ref GameG_CL15.MapMove.Y)) GameG_CL15.Map.MapMoveCalc(ref GameG_CL15.MapMove.X, ref GameG_CL15.MapMove.Y, (GV.P_Input.GetButtonData(BUTTONDATA.B_TAG) == BUTTONSTATUS.DOWN));
+                    if (!CL15G.MapMoveCont.CalcMove(GameG_CL15.MapPoList, ref GameG_CL15.MapMove.X, ref GameG_CL15.MapMove.Y)) GameG_CL15.Map.MapMoveCalc(ref GameG_CL15.MapMove.X, ref GameG_CL15.MapMove.Y, (GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.ON));
 
 
                     switch (CL15G.MI.B_Order)
@@ -2980,7 +2980,7 @@ namespace CL15
             
 
             //マップ位置リセットボタン
-            if (GV.P_Input.GetKeybordData(KEYBOARDDATA.K_SPACE, true) == BUTTONSTATUS.UP)
+            if (GV.P_Input.GetKeybordData(KEYBOARDDATA.SPACE, true) == BUTTONSTATUS.LEFT)
             {
                 CL15G.MapMoveCont.SetMove(GameG_CL15.MapMove.X, GameG_CL15.MapMove.Y, 0, GameG_CL15.MapPoList);
             }
@@ -3146,7 +3146,7 @@ namespace CL15
                     if (B_Cont.EffectCalc(GameG_CL15.CurSyahon,GameG_CL15.MapPoList)) CurMode = MODE.ENEMY_NORMAL;
                     break;
                 case MODE.ENEMY_TURNEND_WINDOW:
-                    if (InfoWindowCont.IsWindowDraw() == 1 && GV.P_Input.GetButtonData(BUTTONDATA.B_B) == BUTTONSTATUS.UP) InfoWindowCont.EndWindowDraw();
+                    if (InfoWindowCont.IsWindowDraw() == 1 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT) InfoWindowCont.EndWindowDraw();
                     if (InfoWindowCont.IsWindowDraw() == -1)
                     {
                         CurMode = MODE.SLG_MAIN;
@@ -3154,7 +3154,7 @@ namespace CL15
                     }
                     break;
                 case MODE.ENEMY_SYAHONLAST_WINDOW:
-                    if (InfoWindowCont.IsWindowDraw() == 1 && GV.P_Input.GetButtonData(BUTTONDATA.B_B) == BUTTONSTATUS.UP) InfoWindowCont.EndWindowDraw();
+                    if (InfoWindowCont.IsWindowDraw() == 1 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT) InfoWindowCont.EndWindowDraw();
                     else if (InfoWindowCont.IsWindowDraw() == 2)
                     {
                         FuncNumber = 0;

@@ -23,7 +23,7 @@ namespace CL15
             // being written as the first section of the file.
             SInfo[datanum].UpdateTime(GameG_CL15.CurLap, GameG_CL15.CurTotalTurn, GameG_CL15.CurSyahon);
 
-            GARVALIX.CobjSW sw = new GARVALIX.CobjSW(SInfo[datanum].Path);
+            GARVALIX.JalvirixSW sw = new GARVALIX.JalvirixSW(SInfo[datanum].Path);
             SInfo[datanum].Save(sw);
             sw.Write(GameG_CL15.Gekiha_Unit);
             sw.Write(GameG_CL15.Gekiha_Seiryoku);
@@ -126,7 +126,7 @@ namespace CL15
             GameG_CL15.Init();
             // The first string read here is the "Data Start" marker written by SaveInfo.Save, so
             // it is skipped before SaveInfo.Load reads the header fields.
-            GARVALIX.CobjSR sr = new GARVALIX.CobjSR(SInfo[datanum].Path, false, true);
+            GARVALIX.JalvirixSR sr = new GARVALIX.JalvirixSR(SInfo[datanum].Path, false, true);
             sr.ReadString(1);//ignore
             SInfo[datanum].Load(sr);
 
@@ -257,7 +257,7 @@ namespace CL15
             public SaveInfo(int datanum, string folder)
             {
                 Path = folder + "/" + datanum.ToString() + ".dat";
-                GARVALIX.CobjSR cobjsr = new GARVALIX.CobjSR(Path, false, true);
+                GARVALIX.JalvirixSR cobjsr = new GARVALIX.JalvirixSR(Path, false, true);
 
                 // A slot file whose first string is "New" has never been saved; otherwise that
                 // first string is the "Data Start" marker and the header follows.
@@ -287,7 +287,7 @@ namespace CL15
             }
 
             //情報を保存
-            public void Save(GARVALIX.CobjSW sw)
+            public void Save(GARVALIX.JalvirixSW sw)
             {
                 // This marker precedes the header and is skipped by the callers rather than read
                 // inside Load.
@@ -305,7 +305,7 @@ namespace CL15
             }
 
             //情報を読み込み
-            public void Load(GARVALIX.CobjSR sr)
+            public void Load(GARVALIX.JalvirixSR sr)
             {
                 Year = sr.ReadInt(1);
                 Month = sr.ReadInt(1);

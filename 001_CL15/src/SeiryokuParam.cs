@@ -83,13 +83,13 @@ namespace CL15
 				// on this, since it indexes UnitList without growing it.
 				for( int i=0; i<10; i++ )
 				{
-					string unit_snum = CL15D.GetString( CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(DSEIRYOKU.MY_UNIT1+i), datas_num );
+					string unit_snum = CL15D.GetString( CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(DSEIRYOKU.UNIT0_TYPE+i), datas_num );
 					if( unit_snum == "-1" ) UnitList.Add( new UnitParam( CL15C.NOUNIT ) );
 					else
 					{
 						UnitList.Add( new UnitParam( unit_snum ) );
 						//個別HP基本値
-						UnitList[i].Koyou_HP_Base = CL15D.GetInt( CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(DSEIRYOKU.UNIT1_HP+i), datas_num );
+						UnitList[i].Koyou_HP_Base = CL15D.GetInt( CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(DSEIRYOKU.UNIT0_HP+i), datas_num );
 						// Base numbers below 3 count as variable units, the rest as static. Local
 						// factions count every unit as variable.
 						if( UnitList[UnitList.Count-1].BaseUnitNum < 3 )	NumVariableUnit++;
@@ -100,13 +100,13 @@ namespace CL15
 			case SeiryokuType.DOKURITU:
 				for( int i=0; i<10; i++ )
 				{
-					string unit_snum = CL15D.GetString( CL15D.FORMAT.SEIRYOKU, 1, (DSEIRYOKU)(DSEIRYOKU.MY_UNIT1+i), 0 );
+					string unit_snum = CL15D.GetString( CL15D.FORMAT.SEIRYOKU, 1, (DSEIRYOKU)(DSEIRYOKU.UNIT0_TYPE+i), 0 );
 					if( unit_snum == "-1" ) UnitList.Add( new UnitParam( CL15C.NOUNIT ) );
 					else
 					{
 						UnitList.Add( new UnitParam( unit_snum ) );
 						//個別HP基本値
-						UnitList[i].Koyou_HP_Base = CL15D.GetInt( CL15D.FORMAT.SEIRYOKU, 1, (DSEIRYOKU)(DSEIRYOKU.UNIT1_HP+i), 0 );
+						UnitList[i].Koyou_HP_Base = CL15D.GetInt( CL15D.FORMAT.SEIRYOKU, 1, (DSEIRYOKU)(DSEIRYOKU.UNIT0_HP+i), 0 );
 						NumVariableUnit++;
 					}
 				}
@@ -217,7 +217,7 @@ namespace CL15
 
 		#region//データ保存用
 
-		public void Save( CobjSW sw )
+		public void Save( JalvirixSW sw )
 		{
 			sw.Write( "S_START" );//DとかVで、始まらない約束
 
@@ -233,7 +233,7 @@ namespace CL15
 
 			sw.Write("S_END");
 		}
-		public void Load( CobjSR sr )
+		public void Load( JalvirixSR sr )
 		{//CND不定問題で受けない
 			if(sr.ReadString(1) != "S_START") MsgBox.Show( "勢力個別書き込みの開始合図がありません:"+sr.ReadString(0) );
 

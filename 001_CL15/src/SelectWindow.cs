@@ -191,15 +191,15 @@ namespace CL15
 		{
             // Releases every texture, button and text drawer; the window must not be drawn after
             // this.
-            CobjFunc.End( CannotSelectBackTex );
-			CobjFunc.End( OKSyahonTextTex );
-            CobjFunc.End( OKSyahonButton );
-			CobjFunc.End( SelectSyahonMojiTex );
-			CobjFunc.End( SelectSyahonButton );
-            CobjFunc.End( BlackPopText );
-            CobjFunc.End( WhitePopText );
-            CobjFunc.End( BlackText );
-			CobjFunc.End( SelectWidnowTex );
+            JalvirixFunc.End( CannotSelectBackTex );
+			JalvirixFunc.End( OKSyahonTextTex );
+            JalvirixFunc.End( OKSyahonButton );
+			JalvirixFunc.End( SelectSyahonMojiTex );
+			JalvirixFunc.End( SelectSyahonButton );
+            JalvirixFunc.End( BlackPopText );
+            JalvirixFunc.End( WhitePopText );
+            JalvirixFunc.End( BlackText );
+			JalvirixFunc.End( SelectWidnowTex );
 		}
 
 	}
@@ -418,14 +418,14 @@ namespace CL15
 
         public void End()
         {
-            CobjFunc.End( UnitBackTex );
-            CobjFunc.End( UnitNameTex );
-            CobjFunc.End( HPSuujiTex );
-            CobjFunc.End( ButtonFrontTex );
-            CobjFunc.End( SelectButton );
-            CobjFunc.End( SeiryokuNameTex );
-            CobjFunc.End( SelectWidnowTex );
-            CobjFunc.End( BlackPopText );
+            JalvirixFunc.End( UnitBackTex );
+            JalvirixFunc.End( UnitNameTex );
+            JalvirixFunc.End( HPSuujiTex );
+            JalvirixFunc.End( ButtonFrontTex );
+            JalvirixFunc.End( SelectButton );
+            JalvirixFunc.End( SeiryokuNameTex );
+            JalvirixFunc.End( SelectWidnowTex );
+            JalvirixFunc.End( BlackPopText );
         }
     }
 }

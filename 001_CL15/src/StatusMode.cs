@@ -88,9 +88,9 @@ namespace CL15
                     }
                     break;
                 case Mode.MAIN:
-                    // PUSHING also fires while the button is held, but the switch to FADEOUT means
+                    // ON also fires while the button is held, but the switch to FADEOUT means
                     // it only acts once.
-                    if(GV.P_Input.GetButtonData(BUTTONDATA.RIGHT_CLICK) == BUTTONSTATUS.PUSHING)
+                    if(GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT) == BUTTONSTATUS.ON)
                     {
                         CurMode = Mode.FADEOUT;
                         CL15G.Sound.Play_SystemSound(CL15SoundControler.SYSTEM_SOUND.CANCEL);
@@ -263,12 +263,12 @@ namespace CL15
 
         public override void End()
         {
-            CobjFunc.End(SuujiTex);
-            CobjFunc.End(SuujiSmallTex);
-            CobjFunc.End(RankTex);
-            CobjFunc.End(BackTex);
-            CobjFunc.End(FadeTex);
-            CobjFunc.End(TDraw);
+            JalvirixFunc.End(SuujiTex);
+            JalvirixFunc.End(SuujiSmallTex);
+            JalvirixFunc.End(RankTex);
+            JalvirixFunc.End(BackTex);
+            JalvirixFunc.End(FadeTex);
+            JalvirixFunc.End(TDraw);
             base.End();
         }
     }

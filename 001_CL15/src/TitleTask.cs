@@ -378,10 +378,10 @@ namespace CL15
         public override void End()
         {
 
-            GARVALIX.CobjFunc.End(LogoBackWhiteTex);
-            GARVALIX.CobjFunc.End(LogoTex);
-            GARVALIX.CobjFunc.End(MainTitleTex);
-            GARVALIX.CobjFunc.End(SelectButton);
+            GARVALIX.JalvirixFunc.End(LogoBackWhiteTex);
+            GARVALIX.JalvirixFunc.End(LogoTex);
+            GARVALIX.JalvirixFunc.End(MainTitleTex);
+            GARVALIX.JalvirixFunc.End(SelectButton);
 
             base.End();
         }

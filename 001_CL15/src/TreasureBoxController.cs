@@ -60,7 +60,7 @@ namespace CL15
                         if((Items[i].X <= po.X) && (po.X <= Items[i].X + 48) && (Items[i].Y <= po.Y) && (po.Y <= Items[i].Y + 41) && iscan_select)
                         {
                             uv = 1;
-                            if(GV.P_Input.GetButtonData(BUTTONDATA.LEFT_CLICK) == BUTTONSTATUS.NOW_PUSH)
+                            if(GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.LEFT)
                             {
                                 retslect = i;
                                 Items[i].Status = STATUS_TREASURE_BOX.OPENED;
@@ -128,21 +128,21 @@ namespace CL15
             // Items is replaced rather than reused, so clearing only matters for other holders of
             // the old list.
             if (Items != null) Items.Clear();
-            int num = CL15D.GetDataNum(CL15D.FORMAT.TREASURE);
+            int num = CL15D.GetDataNum(CL15D.FORMAT.TREASURE, 0);
             Items = new List<TreasureBoxItem>();
 
             // The list index and the data row index are the same.
             for (int i = 0; i < num; i++) Items.Add(new TreasureBoxItem(i , i));
         }
 
-        public void Save(CobjSW sw)
+        public void Save(JalvirixSW sw)
         {
             // Only the status is saved; positions and areas come back from the data table on Init.
             sw.Write(Items.Count);
             for (int i = 0; i < Items.Count; i++) sw.Write((int)Items[i].Status);
         }
 
-        public void Load(CobjSR sr)
+        public void Load(JalvirixSR sr)
         {
             // Load assumes Init already built at least as many items as were saved; a longer saved
             // list throws.
@@ -152,7 +152,7 @@ namespace CL15
 
         public void End()
         {
-            CobjFunc.End(TreasureTex);
+            JalvirixFunc.End(TreasureTex);
             Items.Clear();
         }
     }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using GARVALIX;
 using TELLAREN;
 using System;
-using SLG_MainTask;
+using static CL15.SLG_MainTask;
 
 namespace CL15
 {
@@ -356,6 +356,12 @@ namespace CL15
 
             return c_stat;
 
+        }
+
+        //ユニットマークだけを描画 (カーソルで運んでいるユニット).
+        public void Draw(int unit, int x, int y)
+        {
+            Draw(unit, x, y, 0, 255f, false, null, 0, 0, FRONT_TEX.NO);
         }
 
         //ユニットマークを枠付きで描画.
@@ -754,15 +760,15 @@ namespace CL15
         {
             // Releases every texture; BattleEffectGra must have been built by InitBattleEffectGra,
             // since it is read here without a null check.
-            GARVALIX.CobjFunc.End(ItemMarkTex);
-            GARVALIX.CobjFunc.End(FrontTex);
-            GARVALIX.CobjFunc.End(HPSuujiTex);
-            GARVALIX.CobjFunc.End(WakuTex);
-            GARVALIX.CobjFunc.End(UnitTex);
+            GARVALIX.JalvirixFunc.End(ItemMarkTex);
+            GARVALIX.JalvirixFunc.End(FrontTex);
+            GARVALIX.JalvirixFunc.End(HPSuujiTex);
+            GARVALIX.JalvirixFunc.End(WakuTex);
+            GARVALIX.JalvirixFunc.End(UnitTex);
 
-            GARVALIX.CobjFunc.End(DamageSuuji);
-            GARVALIX.CobjFunc.End(HealSuuji);
-            GARVALIX.CobjFunc.End(StatusTex);
+            GARVALIX.JalvirixFunc.End(DamageSuuji);
+            GARVALIX.JalvirixFunc.End(HealSuuji);
+            GARVALIX.JalvirixFunc.End(StatusTex);
             
 
             for (int i = 0; i < BattleEffectGra.Count; i++) BattleEffectGra[i].End();

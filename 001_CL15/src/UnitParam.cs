@@ -171,7 +171,7 @@ namespace CL15
 		//================================================================
 		#region//データ保存用
 
-		public void Save( CobjSW sw )
+		public void Save( JalvirixSW sw )
 		{
 			// Save writes every field regardless of NOUNIT. Load reads the unit number, then
 			// either all fields or a fixed skip, so the two must stay in step.
@@ -201,7 +201,7 @@ namespace CL15
 		/// Name is taken from data by BaseUnitNum rather than read from the stream. Cost_Base is
 		/// not restored here.
 		/// </summary>
-		public void Load( CobjSR sr )
+		public void Load( JalvirixSR sr )
 		{//CNDは不定問題につき、あえて受けない
 
 			if(sr.ReadString(1) != "U_START") MsgBox.Show( "ユニットデータ開始宣言がありません:"+sr.ReadString(0) );
@@ -304,7 +304,7 @@ namespace CL15
 		/// <summary>
 		/// base(0) only builds a temporary object; every saved field is overwritten by Load.
 		/// </summary>
-		public UnitKroikiri( CobjSR sr ) : base( 0 )//収納データのかつての最初のユニット値は不問
+		public UnitKroikiri( JalvirixSR sr ) : base( 0 )//収納データのかつての最初のユニット値は不問
 		{
 			Load( sr );
 		}
@@ -322,7 +322,7 @@ namespace CL15
 			PointPartNum	= popartnum;	//割り振りっぱなしなので注意。黒衣きり用の初期化処理を呼ばないと大変なことになる
 		}
 
-		public void Save( CobjSW sw )
+		public void Save( JalvirixSW sw )
 		{
 			// Base record first, including its U_END marker, then the subclass fields. Load reads
 			// in the same order.
@@ -338,7 +338,7 @@ namespace CL15
 			sw.Write( PointPartNum );
 		}
 
-		public void Load( CobjSR sr )
+		public void Load( JalvirixSR sr )
 		{
 			base.Load( sr );
 

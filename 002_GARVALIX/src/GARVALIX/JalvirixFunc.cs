@@ -333,7 +333,7 @@ namespace GARVALIX
         }
 
 
-        public static void End(JalvirixButton button)
+        public static void End(CobjButton button)
         {
             if (button != null)
             {
@@ -342,7 +342,7 @@ namespace GARVALIX
             }
         }
 
-        public static void End(List<JalvirixButton> buttonlist)
+        public static void End(List<CobjButton> buttonlist)
         {
             if (buttonlist != null)
             {
@@ -359,7 +359,7 @@ namespace GARVALIX
             }
         }
 
-        public static void End(JalvirixButton[] buttonlist)
+        public static void End(CobjButton[] buttonlist)
         {
             if (buttonlist != null)
             {
@@ -374,7 +374,7 @@ namespace GARVALIX
         }
 
         //二次元配列
-        public static void End(JalvirixButton[,] buttonlist)
+        public static void End(CobjButton[,] buttonlist)
         {
             if (buttonlist != null)
             {
@@ -415,7 +415,7 @@ namespace GARVALIX
 			}
         }
 
-        public static void End(JalvirixOrgTextDraw td)
+        public static void End(CobjOrgTextDraw td)
         {
             if(td!=null)
             {

@@ -27,6 +27,7 @@ namespace GARVALIX
             if (is_tab)
                 Kugiri = '\t';
 
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             SR = new StreamReader(path, Encoding.GetEncoding("shift_jis"));
 
            

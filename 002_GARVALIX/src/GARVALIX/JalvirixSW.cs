@@ -44,6 +44,7 @@ namespace GARVALIX
         public void End()
         {
             // Overwrites the file rather than appending, using Shift-JIS to match JalvirixSR.
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             SW = new StreamWriter(SaveDataPath,false, Encoding.GetEncoding("shift_jis"));
             for (int lo = 0; lo < SaveData.Count; lo++)
                 SW.WriteLine(SaveData[lo]);

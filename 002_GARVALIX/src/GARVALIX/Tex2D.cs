@@ -211,11 +211,11 @@ namespace GARVALIX
             {
                 // Only queues the draw. Render runs later with the parameters the DrawCall
                 // captured.
-                GV.G_Main.DrawCallList_2D.Add(new JalvirixMain.DrawCall(this));
+                GV.G_Main.DrawCallList_2D.Add(new CobjMain.DrawCall(this));
             }
         }
 
-        public void Render(JalvirixMain.DrawCall call)
+        public void Render(CobjMain.DrawCall call)
         {
             if(GlobalTexNum != -1)
                 GV.G_Main.SystemTexture[GlobalTexNum].Draw(this, call.Params);

@@ -197,7 +197,7 @@ namespace GARVALIX
             if (Keystate.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Down)) currkeyinput[(int)KEYBOARDDATA.DOWN] = true;
             if (Keystate.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Right)) currkeyinput[(int)KEYBOARDDATA.RIGHT] = true;
             if (Keystate.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Left)) currkeyinput[(int)KEYBOARDDATA.LEFT] = true;
-            if (Keystate.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Back)) currkeyinput[(int)KEYBOARDDATA.BACK] = true;
+            if (Keystate.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Back)) currkeyinput[(int)KEYBOARDDATA.BACK_SPACE] = true;
             if (Keystate.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Space)) currkeyinput[(int)KEYBOARDDATA.SPACE] = true;
             if (Keystate.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Z)) currkeyinput[(int)KEYBOARDDATA.Z] = true;
             if (Keystate.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.X)) currkeyinput[(int)KEYBOARDDATA.X] = true;

@@ -18,7 +18,8 @@ namespace GARVALIX
         { 
             NORMAL,
             DEBUG,
-            DEBUG_NO_SOUND
+            DEBUG_NO_SOUND,
+            GAME_EXIT
 
         }
 

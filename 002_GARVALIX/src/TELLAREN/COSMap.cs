@@ -77,7 +77,7 @@ namespace TELLAREN
             if (ismoveok==false)
                 return;
 
-            GARVALIX.JalvirixInput input = GARVALIX.GV.P_Input;
+            GARVALIX.INPUTSYSTEM input = GARVALIX.GV.P_Input;
             Microsoft.Xna.Framework.Point befor = input.GetBeforeCurPoint();
             Microsoft.Xna.Framework.Point now = input.GetCurPoint();
             Microsoft.Xna.Framework.Point move_data = now - befor;

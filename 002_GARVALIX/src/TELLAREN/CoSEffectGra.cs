@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System.Windows.Forms;
@@ -46,7 +45,7 @@ namespace TELLAREN
 
         public void DataLoad()
         {
-            CobjSR reader = new CobjSR(DataPath + "/param.txt", false, true);
+            JalvirixSR reader = new JalvirixSR(DataPath + "/param.txt", false, true);
             string[] w = null;
             w = reader.ReadStringSet(1);
             // First record gives the effect length; Draw returns true once the frame reaches it.
@@ -126,7 +125,7 @@ namespace TELLAREN
                 DrawObj.Clear();
             }
 
-            CobjFunc.End(Tex);
+            JalvirixFunc.End(Tex);
             Dispose();
         }
 

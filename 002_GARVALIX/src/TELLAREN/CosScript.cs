@@ -81,7 +81,7 @@ namespace TELLAREN
             // Reading stops only at a DRAW--- line; a script without one runs past its last line.
             while (true)
             {
-                string[] command = CobjString.DevineString(command_lines[i]);
+                string[] command = JalvirixString.DevineString(command_lines[i]);
                 if (command.Length == 0 )
                 {
                     i++;
@@ -153,7 +153,7 @@ namespace TELLAREN
             {
                 for (int i = 0; i < TexData.Count; i++)
                 {
-                    CobjFunc.End(TexData[i]);
+                    JalvirixFunc.End(TexData[i]);
                 }
             }
             if (TexData != null) TexData.Clear();
