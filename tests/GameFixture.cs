@@ -21,6 +21,10 @@ namespace CL15.Tests
         readonly BlockingCollection<Action> Work = new BlockingCollection<Action>();
         readonly Thread GameThread;
         public InputDriver Driver = null;
+        //起動からタイトルまでに TitleTask が通ったモード
+        public List<TitleTask.Mode> StartModes = new List<TitleTask.Mode>();
+        public bool InitTaskRemoved = false;
+        public string StartMusic = "";
 
         public GameFixture()
         {
@@ -43,7 +47,28 @@ namespace CL15.Tests
                 Driver = new InputDriver();
                 TaskManager.Add(Driver, TaskType.SYSTEM, 0);
                 Game.RunOneFrame();
+                for (int i = 0; i < 1000 && !(CL15G.Title_Ref.FuncNumber == 1 && CL15G.Title_Ref.CurMode == TitleTask.Mode.MAINTITLE); i++)
+                {
+                    if (StartModes.Count == 0 || StartModes[StartModes.Count - 1] != CL15G.Title_Ref.CurMode) StartModes.Add(CL15G.Title_Ref.CurMode);
+                    Game.RunOneFrame();
+                }
+                StartModes.Add(CL15G.Title_Ref.CurMode);
+                StartMusic = GV.P_Music.CurFilePath;
             });
+        }
+
+        /// <summary>
+        /// 全部の画面を待機させてからタイトルを出す。
+        /// </summary>
+        public void ToTitle()
+        {
+            Run(() =>
+            {
+                Task[] tasks = { CL15G.Opening_Ref, CL15G.SLG_Main_Ref, CL15G.Coffee_Ref, CL15G.StatusMode_Ref, CL15G.DataSelect_Ref };
+                foreach (Task t in tasks) t.FuncNumber = 0;
+                CL15G.Title_Ref.MoveToTitle();
+            });
+            FrameUntil(() => CL15G.Title_Ref.CurMode == TitleTask.Mode.MAINTITLE);
         }
 
         public void Run(Action a)

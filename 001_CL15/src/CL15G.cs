@@ -55,6 +55,7 @@ namespace CL15
             MapPoCont = new MapPointContoroller();
             MapMoveCont = new MapMoveController();
             TreasureCont = new TreasureBoxController();
+            GameG_CL15.Init();
             Eve_Cont = new EventController();
             FirstWindow = new FirstSelectWindow();
             SecondWindow = new SecondSelectWindow();

@@ -2657,7 +2657,7 @@ namespace CL15
                         }
                         if (i == GameG_CL15.CanSelectSeiryoku.Count - 1)
                         {
-                            for (int s = 0; s < GameG_CL15.CanSelectSeiryoku.Count; s++) GameG_CL15.CanSelectSeiryoku[s] = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.INIT_SELECTABLE, i);
+                            for (int s = 0; s < GameG_CL15.CanSelectSeiryoku.Count; s++) GameG_CL15.CanSelectSeiryoku[s] = CL15D.GetInt(CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.INIT_SELECTABLE, s);
                         }
                     }
                     break;
