@@ -646,6 +646,7 @@ namespace CL15
 
             for (int i = 0; i < unitlist.Count; i++)
             {
+                if (unitlist[i].BaseUnitNum == CL15C.NOUNIT) continue;
                 int addx = 0;
                 // Variable units sit 15 px further left, matching the defx - 15 origin of their
                 // frame pieces below.
@@ -870,9 +871,8 @@ namespace CL15
 
             if (seiryoku_num != -1)
             {
-                // This uses the clamped index, so every value from NUM_SEIRYOKU upward reads the
-                // money of SeiryokuList[NUM_SEIRYOKU]. An index of -1 skips the money figure.
-                DrawSuujiForSeiryokuWaku(810, 43 - move, GameG_CL15.SeiryokuList[(int)seiryoku].Money, -1, false,false);
+                // An index of -1 skips the money figure.
+                DrawSuujiForSeiryokuWaku(810, 43 - move, GameG_CL15.SeiryokuList[seiryoku_num].Money, -1, false,false);
             }
             DrawSuujiForSeiryokuWaku(882, 43 - move, GameG_CL15.Seishin, -1, false,false);
             // Shows turns left in this stage, then turns left against the total limit as the

@@ -359,7 +359,7 @@ namespace CL15
         public void Func_CalcSeiryokuPower()
         {
             //各勢力の所持金は初期値に設定する
-            for (int i = 0; i < CL15C.NUM_SEIRYOKU; i++) GameG_CL15.SeiryokuList[i].Enemy_Power = GameG_CL15.SeiryokuList[i].Money;
+            for (int i = 0; i < GameG_CL15.SeiryokuList.Count; i++) GameG_CL15.SeiryokuList[i].Enemy_Power = GameG_CL15.SeiryokuList[i].Money;
 
             //各勢力の保有ポイント数分、資金をプラスする
             //各勢力の持つユニットの残りHP分をプラスする
@@ -1080,9 +1080,13 @@ namespace CL15
             /*====================================================*/
             public void SetResult_ForEnemyBattle()
             {
-                // AI-versus-AI battles skip the animation. All results are applied at once, in
-                // order.
-                for (int i = 0; i < B_Result.Count; i++) B_Result[i].SetResult(GameG_CL15.MapPoList, CL15G.SLG_Main_Ref);
+                // AI-versus-AI battles skip the animation. The results are applied at once, in
+                // order, and stop where a counter leaves the attacker at 0, as EffectCalc does.
+                for (int i = 0; i < B_Result.Count; i++)
+                {
+                    B_Result[i].SetResult(GameG_CL15.MapPoList, CL15G.SLG_Main_Ref);
+                    if (!B_Result[i].IsNeedNext) break;
+                }
             }
 
             /*=============================================*/
@@ -3167,12 +3171,12 @@ namespace CL15
                         {
                             GameG_CL15.CurMaryoku += GameG_CL15.CalcBonum_Total();
                             GameG_CL15.MaxMaryoku += GameG_CL15.CalcBonum_Total();
+                            //黒い霧のデータを更新する（＠魔力の集積が必要な場合は、魔力獲得後に実行する事・
+                            GameG_CL15.Func_UpdateKuroikiri_List();
                             CL15G.Coffee_Ref.MoveToCoffee(true);
                         }
 
 
-                        //黒い霧のデータを更新する（＠魔力の集積が必要な場合は、魔力獲得後に実行する事・
-                        GameG_CL15.Func_UpdateKuroikiri_List();
                         GameG_CL15.UnloadSyahon();
                     }
                     else if (InfoWindowCont.IsWindowDraw() == 3)
