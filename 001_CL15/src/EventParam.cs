@@ -74,11 +74,10 @@ namespace CL15
             int maryoku_down = (int)GameG_CL15.ItemList[7].ItemSyoriCalc();
 
             int kotei_get = -1;
-            // A location marked GET_ITEM always gives the map-unlock choice; otherwise
-            // GetRandomNum(0,3) leaves out case 3 and GetRandomNum(0,4) leaves out case 4,
-            // assuming the upper bound is exclusive like the Makousyou index draws.
+            // A location marked GET_ITEM always gives the map-unlock choice; otherwise two
+            // speakers draw cases 0-4 and one speaker cases 0-3 (the upper bound is exclusive).
             if (CL15D.GetInt(CL15D.FORMAT.LOCATION, 0, (object)DLOCATION.GET_ITEM, LocationNum) == 1) kotei_get = 5;
-            else if (Makousyou.Count == 2) kotei_get = JalvirixFunc.GetRandomNum(0, 3);
+            else if (Makousyou.Count == 2) kotei_get = JalvirixFunc.GetRandomNum(0, 5);
             else kotei_get = JalvirixFunc.GetRandomNum(0, 4);
 
             int rnd;
@@ -188,7 +187,7 @@ namespace CL15
             if (GameG_CL15.IsAreadyChoise_Event[ListNum_Upper][ListNum_Under] != 0) return false;
             else if (Target[0] == -1) return false;
             else if (Cost_Maryoku > 0 && Cost_Maryoku <= maryoku) return true;
-            else if (Cost_Seishin > 0 && seisin > Cost_Seishin) return true;
+            else if (Cost_Seishin > 0 && Cost_Seishin <= seisin) return true;
             return false;
         }
         public void ResultSet()
