@@ -23,10 +23,8 @@ namespace COBJ_EDIT
 
         public void SetFileNameToTitle()
         {
-            Console.WriteLine("[GridEditorForm] " + data_path_title());
+            Console.WriteLine("[GridEditorForm] " + G_Data.DataSet.FilePath);
         }
-
-        private string data_path_title() { return G_Data.DataSet.FilePath; }
 
         public void Dispose()
         {

@@ -33,6 +33,22 @@ namespace CL15.Tests
             Assert.True(g.FrameUntil(() => CL15G.Coffee_Ref.CurMode == CoffeeBreakTask.Mode.COFFEE_MAIN && CL15G.MI.IsCanInput()));
         }
 
+        // タイトルを止め、新しいゲームの章0・勢力0で戦略画面を出す
+        public static void ToMapGame(GameFixture g)
+        {
+            g.ToTitle();
+            g.Run(() =>
+            {
+                CL15G.Title_Ref.FuncNumber = 2;
+                CL15G.Title_Ref.CurMode = TitleTask.Mode.FADEIN_TITLE;
+                GameG_CL15.Init();
+                GameG_CL15.SetSyahon(0, true);
+                GameG_CL15.PlayerSeiryoku = GameG_CL15.CurSeiryoku = 0;
+                CL15G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.MAIN_SLG, 0, false, true);
+            });
+            Assert.True(g.FrameUntil(() => Field(CL15G.SLG_Main_Ref, "CurMode").ToString() == "SLG_MAIN" && CL15G.MI.CurMode == MainInterface.Mode.NORMAL));
+        }
+
         // 1フレーム進め、ゲームのタスクが描いたものを返す
         class DrawProbe : Task
         {
@@ -149,17 +165,7 @@ namespace CL15.Tests
                 if (coffee) ToCoffee(G);
                 else
                 {
-                    G.ToTitle();
-                    G.Run(() =>
-                    {
-                        CL15G.Title_Ref.FuncNumber = 2;
-                        CL15G.Title_Ref.CurMode = TitleTask.Mode.FADEIN_TITLE;
-                        GameG_CL15.Init();
-                        GameG_CL15.SetSyahon(0, true);
-                        GameG_CL15.PlayerSeiryoku = GameG_CL15.CurSeiryoku = 0;
-                        CL15G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.MAIN_SLG, 0, false, true);
-                    });
-                    Assert.True(G.FrameUntil(() => Field(CL15G.SLG_Main_Ref, "CurMode").ToString() == "SLG_MAIN" && CL15G.MI.CurMode == MainInterface.Mode.NORMAL));
+                    ToMapGame(G);
                 }
                 G.Click(coffee ? 568 : 438, 647);
                 Assert.True(G.FrameUntil(() => CL15G.Title_Ref.FuncNumber == 1 && CL15G.Title_Ref.CurMode == TitleTask.Mode.MAINTITLE));

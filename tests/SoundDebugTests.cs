@@ -47,17 +47,7 @@ namespace CL15.Tests
         [Fact]
         public void MapGameDrawsItsPositionInRedOverTheScreen()
         {
-            G.ToTitle();
-            G.Run(() =>
-            {
-                CL15G.Title_Ref.FuncNumber = 2;
-                CL15G.Title_Ref.CurMode = TitleTask.Mode.FADEIN_TITLE;
-                GameG_CL15.Init();
-                GameG_CL15.SetSyahon(0, true);
-                GameG_CL15.PlayerSeiryoku = GameG_CL15.CurSeiryoku = 0;
-                CL15G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.MAIN_SLG, 0, false, true);
-            });
-            Assert.True(G.FrameUntil(() => CoffeeTests.Field(CL15G.SLG_Main_Ref, "CurMode").ToString() == "SLG_MAIN"));
+            CoffeeTests.ToMapGame(G);
             string mes = G.Get(() => "Ｘ：" + GameG_CL15.MapMove.X + "、Ｙ：" + GameG_CL15.MapMove.Y);
             List<Tex2D.DrawParam> d = CoffeeTests.FrameDraws(G);
 

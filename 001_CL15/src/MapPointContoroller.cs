@@ -167,8 +167,8 @@ namespace CL15
                         tmp1 = mplist[i].CurSeiryoku;
                         if (GameG_CL15.SeiryokuList[mplist[i].CurSeiryoku].SType == SeiryokuParam.SeiryokuType.MAIN)
                         {
-                            // Here ON (held) is tested rather than LEFT (the release frame), so the click
-                            // counts on every frame the button is held.
+                            // Here ON (held) is tested rather than LEFT (the release frame),
+                            // so the click counts on every frame the button is held.
                             if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) ==
                                 BUTTONSTATUS.ON && y < CL15G.WindowHeight - 31)
                                 select_decision_po_num = tmp1;

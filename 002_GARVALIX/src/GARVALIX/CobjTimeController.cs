@@ -7,7 +7,6 @@ namespace GARVALIX
     /// </summary>
     public class CobjTimeController
     {
-        private CobjMain Main = null;
         private Stopwatch Watch = null;
         private double DeltaTime = 1.0 / 60.0;
         //読み込みなどで止まったフレームの後に時間が飛びすぎないように1フレームの最大値を決めておく
@@ -15,7 +14,6 @@ namespace GARVALIX
 
         public CobjTimeController(CobjMain main)
         {
-            Main = main;
             Watch = new Stopwatch();
         }
 

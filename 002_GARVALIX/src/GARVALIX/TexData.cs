@@ -10,13 +10,9 @@ namespace GARVALIX
     public class TexData : IDisposable
     {
         public Texture2D Texture = null;
-        public int Size_A = 0;
-        public int Size_B = 0;
 
         public TexData(string path, int size_a, int size_b)
         {
-            Size_A = size_a;
-            Size_B = size_b;
             Texture = Texture2D.FromFile(GV.G_Main.GraphicsDevice, path);
         }
 
