@@ -115,6 +115,9 @@ namespace CL15.Tests
             Choose(0);
             Assert.Equal(0, G.Get(() => GameG_CL15.CurMaryoku));
             Assert.Equal(lv + e.UpRate[0], G.Get(() => GameG_CL15.UnitList[e.Target[0]].Lv));
+            // 上がったレベルは99で止まる
+            G.Run(() => { GameG_CL15.UnitList[e.Target[0]].Lv = 100 - e.UpRate[0]; e.ResultSet(); });
+            Assert.Equal(99, G.Get(() => GameG_CL15.UnitList[e.Target[0]].Lv));
             G.Click(700, 200, BUTTONDATA.MOUSERIGHT);
             Assert.True(G.FrameUntil(() => CL15G.Coffee_Ref.FuncNumber == 1 && CL15G.Coffee_Ref.CurMode == CoffeeBreakTask.Mode.COFFEE_MAIN && CL15G.MI.IsCanInput()));
 

@@ -26,6 +26,8 @@ namespace CL15.Tests
         public void NewGameFlashesFadesRunsOpeningThenChapterSelect()
         {
             G.ToTitle();
+            // 前のゲームの魔力値は新しいゲームに残らない
+            G.Run(() => GameG_CL15.CurMaryoku = GameG_CL15.MaxMaryoku = 57);
             G.Click(484, 406);
             Assert.Equal(TitleTask.Mode.MAINTITLE_BUTTONCLICK, G.Get(() => CL15G.Title_Ref.CurMode));
             Assert.True(G.FrameUntil(() => CL15G.Opening_Ref.FuncNumber == 1, 300));
@@ -38,6 +40,8 @@ namespace CL15.Tests
             G.Driver.Set(BUTTONDATA.MOUSELEFT, BUTTONSTATUS.OFF);
             Assert.True(ok);
             Assert.Equal(0, G.Get(() => CL15G.Opening_Ref.FuncNumber));
+            Assert.Equal(0, G.Get(() => GameG_CL15.CurMaryoku));
+            Assert.Equal(0, G.Get(() => GameG_CL15.MaxMaryoku));
         }
 
         [Fact]

@@ -95,6 +95,8 @@ namespace CL15
             GameG_CL15.CurSyahon = -1;
             GameG_CL15.MaxTurn = 0;
             GameG_CL15.Seishin = 0;
+            GameG_CL15.CurMaryoku = 0;
+            GameG_CL15.MaxMaryoku = 0;
             GameG_CL15.Gekiha_Unit = 0;
             GameG_CL15.Gekiha_Seiryoku = 0;
             GameG_CL15.Gekiha_Kuroikiri = 0;

@@ -198,8 +198,7 @@ namespace CL15
                 {
                     case 0:     //レベル
                         GameG_CL15.UnitList[Target[i]].Lv += UpRate[i];
-                        // Only levels above 100 are capped, to 99; a level of exactly 100 is kept.
-                        if (GameG_CL15.UnitList[Target[i]].Lv > 100) GameG_CL15.UnitList[Target[i]].Lv = 99;
+                        if (GameG_CL15.UnitList[Target[i]].Lv > 99) GameG_CL15.UnitList[Target[i]].Lv = 99;
                         GameG_CL15.CalcKoyouHP_Base(Target[i]);
                         break;
                     case 1:     //シャホン
