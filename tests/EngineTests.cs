@@ -65,6 +65,95 @@ namespace CL15.Tests
             G.Click(120, 110);
             G.Run(() => TaskManager.TargetKill(t));
             Assert.DoesNotContain(CobjButton.ButtonStatus.PRESSED, seen);
+
+            // 最初の入力チェックで右ボタンが離されていれば OFF のまま (離した扱いにしない)
+            Assert.Equal(BUTTONSTATUS.OFF, G.Get(() =>
+            {
+                INPUTSYSTEM keep = GV.P_Input;
+                GV.P_Input = new INPUTSYSTEM();
+                GV.P_Input.CheckInput();
+                BUTTONSTATUS right = GV.P_Input.GetButtonData(BUTTONDATA.MOUSERIGHT);
+                GV.P_Input = keep;
+                return right;
+            }));
+        }
+
+        [Fact]
+        public void SpriteCullsAtItsDrawPositionRotatesAboutItsMiddleAndDisposeFreesTexture()
+        {
+            List<Tex2D.DrawParam> draws = G.Get(() =>
+            {
+                int before = GV.G_Main.DrawCallList_2D.Count;
+                new Tex2D(16, 1, -200, -200, 64, 32).Draw(30, 40);
+                new Tex2D(16, 1, 10, 20, 64, 32).Draw(-300, 40);
+                Tex2D rote = new Tex2D(16, 1, 100, 100, 64, 32);
+                rote.ChangeRoteAngle(1.0f);
+                rote.Draw(200, 200);
+                List<Tex2D.DrawParam> ret = new List<Tex2D.DrawParam>();
+                for (int i = before; i < GV.G_Main.DrawCallList_2D.Count; i++) ret.Add(GV.G_Main.DrawCallList_2D[i].Params);
+                return ret;
+            });
+            Assert.Equal(2, draws.Count);
+            Assert.Equal(new Vector2(30, 40), draws[0].DrawStartPosi);
+            Assert.Equal(new Vector2(32, 16), draws[1].RoteCenter);
+
+            Assert.Null(G.Get(() =>
+            {
+                Tex2D t = new Tex2D(1, "data/syahon/0/map_x0_y0.png", 512, 512, 0, 0, 512, 512);
+                t.Dispose();
+                return t.OrigTexture.Texture;
+            }));
+        }
+
+        [Fact]
+        public void KeyedValueScriptDigitsAndTilesReachTheirEnds()
+        {
+            // 1回だけ再生: 最後の区間の終わりで止まり、その後の Calc も投げない
+            float value = G.Get(() =>
+            {
+                JalvirixFloat f = new JalvirixFloat();
+                f.SetData(new float[] { 0.001f, 0.001f }, new float[] { 3f, 10f });
+                f.SetRepeatNum(0);
+                for (int i = 0; i < 5; i++) f.Calc();
+                return f.GetValue();
+            });
+            Assert.Equal(3f, value);
+
+            // 負の数は数字だけを描く
+            Assert.Equal(2, G.Get(() =>
+            {
+                int before = GV.G_Main.DrawCallList_2D.Count;
+                new TELLAREN.CosSuuji(new Tex2D(16, 10, 0, 0, 12, 16), 12).Draw(100, 100, -42, 255, 0);
+                return GV.G_Main.DrawCallList_2D.Count - before;
+            }));
+
+            // タイルはタイルの大きさごとに並ぶ
+            List<Vector2> tiles = G.Get(() =>
+            {
+                int before = GV.G_Main.DrawCallList_2D.Count;
+                TELLAREN.CoSMap map = new TELLAREN.CoSMap("data/syahon/0", "map_x", "_y", 256, 2, 2);
+                map.Draw(10, 0);
+                List<Vector2> ret = new List<Vector2>();
+                for (int i = before; i < GV.G_Main.DrawCallList_2D.Count; i++) ret.Add(GV.G_Main.DrawCallList_2D[i].Params.DrawStartPosi);
+                GV.G_Main.DrawCallList_2D.RemoveRange(before, ret.Count);
+                map.End();
+                return ret;
+            });
+            Assert.Equal(new[] { new Vector2(10, 0), new Vector2(10, 256), new Vector2(266, 0), new Vector2(266, 256) }, tiles);
+
+            // DRAW--- の無いスクリプトも読み終わり、テクスチャの名前は値の名前と混ざらない。Dispose でテクスチャを放す
+            G.Run(() =>
+            {
+                TELLAREN.CosScript script = new TELLAREN.CosScript();
+                script.Load("GLOBAL---\nTex2D back = 4 4 255 255 255 255\nint speed = 3");
+                Type type = typeof(TELLAREN.CosScript);
+                Func<string, object> field = name => type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(script);
+                Assert.Equal(new[] { "speed" }, (List<string>)field("ValueName"));
+                Assert.Equal(new[] { "back" }, (List<string>)field("TexDataName"));
+                Assert.Single((List<Tex2D>)field("TexData"));
+                script.Dispose();
+                Assert.Null(field("TexData"));
+            });
         }
 
         class ClickTask : Task

@@ -72,7 +72,10 @@ namespace GARVALIX
                 {
                     if (NumRepaet == 0 || (CurrentRepeatFrameNum == NumRepaet && NumRepaet != 0) )
                     {
+                        // 最後の区間の終わり(FrameValue[0])で止める
                         IsStop = true;
+                        CurrentFrameNum = NumFrameCount - 1;
+                        CurrentTime = FrameTime[CurrentFrameNum];
                     }
 
                     else if (NumRepaet != -1)

@@ -134,17 +134,16 @@ namespace GARVALIX
         public void ChangeRoteAngle(float angle)
         {
             Params.Rote = angle;
-            // Computed from DrawArea, not DrawStartPosi. For X=100 and Width=50 the centre is
-            // (100+50)/2 = 75, not 125.
-            Params.RoteCenter.X = (Params.DrawArea.X + Params.DrawArea.Width) / 2;
-            Params.RoteCenter.Y = (Params.DrawArea.Y + Params.DrawArea.Height) / 2;
+            // The centre is local to the sprite: half its width and height.
+            Params.RoteCenter.X = Params.DrawArea.Width / 2;
+            Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
 
         public void ChangeRoteAnglePlus(float dangle)
         {
             Params.Rote += dangle;
-            Params.RoteCenter.X = (Params.DrawArea.X + Params.DrawArea.Width) / 2;
-            Params.RoteCenter.Y = (Params.DrawArea.Y + Params.DrawArea.Height) / 2;
+            Params.RoteCenter.X = Params.DrawArea.Width / 2;
+            Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
 
         public void SetDest(bool isdest)
@@ -204,10 +203,9 @@ namespace GARVALIX
         }
         public void Draw()
         {
-            // Culling tests DrawArea, which only the constructor sets, so moving with
-            // ChangePosition does not affect whether the sprite is culled.
-            if (Params.DrawArea.X < GV.G_Main.Window_Width && Params.DrawArea.Y < GV.G_Main.Window_Height &&
-               Params.DrawArea.X+Params.DrawArea.Width > 0 && Params.DrawArea.Y + Params.DrawArea.Height > 0)
+            // Culling tests the current position DrawStartPosi with the DrawArea size.
+            if (Params.DrawStartPosi.X < GV.G_Main.Window_Width && Params.DrawStartPosi.Y < GV.G_Main.Window_Height &&
+               Params.DrawStartPosi.X+Params.DrawArea.Width > 0 && Params.DrawStartPosi.Y + Params.DrawArea.Height > 0)
             {
                 // Only queues the draw. Render runs later with the parameters the DrawCall
                 // captured.
@@ -227,11 +225,12 @@ namespace GARVALIX
 
         public void Dispose()
         {
-            
+            if (OrigTexture != null)
+                OrigTexture.Dispose();
         }
 
         /// <summary>
-        /// End releases OrigTexture and Params. Dispose itself does nothing.
+        /// End releases OrigTexture and Params.
         /// </summary>
         public void End()
         {

@@ -25,9 +25,9 @@ namespace GARVALIX
             if (cut.Width == 0 || cut.Height == 0) return;
             float alpha = MathHelper.Clamp(param.Alpha, 0, 255) / 255f;
             Vector2 scale = new Vector2(param.DrawArea.Width * param.DrawSize.X / cut.Width, param.DrawArea.Height * param.DrawSize.Y / cut.Height);
-            //回転の中心(画面座標)をテクスチャ上の原点に直す
+            //回転の中心(スプライト内の座標)をテクスチャ上の原点に直す
             Vector2 origin = Vector2.Zero;
-            if (param.Rote != 0f) origin = (param.RoteCenter - param.DrawStartPosi) / scale;
+            if (param.Rote != 0f) origin = param.RoteCenter * param.DrawSize / scale;
             GV.G_Main.SpriteBatch.Draw(Texture, param.DrawStartPosi + origin * scale, cut, param.TexColor * alpha,
                 param.Rote, origin, scale, SpriteEffects.None, 0f);
         }

@@ -144,11 +144,7 @@ namespace GARVALIX
 
         //マウスボタン
         private BUTTONSTATUS MouseLeftButton = BUTTONSTATUS.OFF;
-        /// <summary>
-        /// Starts as ON, so if the right button is up on the first CheckInput it goes through the
-        /// release branch and is set to OFF.
-        /// </summary>
-        private BUTTONSTATUS MouseRightButton = BUTTONSTATUS.ON;
+        private BUTTONSTATUS MouseRightButton = BUTTONSTATUS.OFF;
        
         //キー入力
         private KeyDataParam[] KeyBoardData = null;      
@@ -541,9 +537,6 @@ namespace GARVALIX
             {
                 point = new Vector3();
                 point = GetCrossPointMouseAndObject(vec[0], vec[1], vec[2]);
-                // The hit point from the second triangle is reset to zero right away, so a hit
-                // there gives a zero point.
-                point = new Vector3();
                 return true;
             }
             return false;

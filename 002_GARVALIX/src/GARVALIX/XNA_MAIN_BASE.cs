@@ -336,16 +336,15 @@ namespace GARVALIX
         }
 
         /// <summary>
-        /// Turns the target about the camera position by y radians around the Y axis.
-        /// TransformNormal already keeps the length, so scaling by l again makes the distance l
-        /// squared (for example 2 becomes 4, and 1 stays 1).
+        /// Turns the target about the camera position by y radians around the Y axis, keeping its
+        /// distance l.
         /// </summary>
         public void SetCameraAngleParam(float y)
         {
             Vector3 dist = CameraParam[1] - CameraParam[0];
             float l = dist.Length();
 
-            Vector3 vec = Vector3.TransformNormal(dist, Matrix.CreateRotationY(y));
+            Vector3 vec = Vector3.TransformNormal(dist / l, Matrix.CreateRotationY(y));
 
             vec.X *= l;
             vec.Y *= l;

@@ -11,6 +11,7 @@ namespace TELLAREN
     {
         public string Path = "";
         public List<List<GARVALIX.Tex2D>> TexList = null;
+        private int TexSize = 0;
 
         private bool IsSetMoveLimit = false;
         public Microsoft.Xna.Framework.Point MoveLimit_Min = Microsoft.Xna.Framework.Point.Zero;
@@ -20,6 +21,7 @@ namespace TELLAREN
         public CoSMap(string folder, string namerule_before_x, string namerule_before_y, int texsize,int texnum_x,int texnum_y)
         {
             Path = folder;
+            TexSize = texsize;
 
             TexList = new List<List<GARVALIX.Tex2D>>();
             // A missing tile file adds null, so every column keeps texnum_y entries and [x][y]
@@ -65,7 +67,7 @@ namespace TELLAREN
                     if (TexList[x][y] == null)
                     { }
                     else
-                        TexList[x][y].Draw(512 * x + hosei_x, 512 * y + hosei_y);
+                        TexList[x][y].Draw(TexSize * x + hosei_x, TexSize * y + hosei_y);
                 }
             }
         }

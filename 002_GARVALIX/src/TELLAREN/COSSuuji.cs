@@ -25,10 +25,10 @@ namespace TELLAREN
         {
             //数字を１桁ずつに分解
             List<int> nums = new List<int>();
-            // A negative number produces '-', which int.Parse rejects.
+            // テクスチャにマイナス記号はないので、負の数は数字だけを描く
             string numberchar = num.ToString();
             for (int lo = 0; lo < numberchar.Length; lo++)
-                nums.Add(int.Parse(numberchar[lo].ToString()));
+                if (numberchar[lo] != '-') nums.Add(int.Parse(numberchar[lo].ToString()));
 
             int sumhaba = 0;
             for (int lo = 0; lo < nums.Count; lo++)

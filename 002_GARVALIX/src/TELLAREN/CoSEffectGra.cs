@@ -169,8 +169,7 @@ namespace TELLAREN
 
                 int col = 255;
                 
-                // A fade-in takes precedence; when one is set the fade-out branch is never
-                // checked.
+                // A fade-in and a fade-out can both be set; each applies within its own frames.
                 if (Fadein_End_Frame != 0)
                 {
                     if (loop_frame < Fadein_End_Frame)
@@ -181,7 +180,7 @@ namespace TELLAREN
                         col = (int)((float)col * df);
                     }
                 }
-                else if (Fadeout_Start_Frame != EndFrame)
+                if (Fadeout_Start_Frame != EndFrame)
                 {
                     if (loop_frame > Fadeout_Start_Frame)
                     {

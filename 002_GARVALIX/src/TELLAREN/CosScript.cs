@@ -65,6 +65,7 @@ namespace TELLAREN
         public CosScript()
         {
             TexData = new List<Tex2D>();
+            TexDataName = new List<string>();
             Values = new List<object>();
             ValueName = new List<string>();
 
@@ -78,8 +79,8 @@ namespace TELLAREN
             // DevineString.
             string[] command_lines = code.Split('\n');
             int i = 0;
-            // Reading stops only at a DRAW--- line; a script without one runs past its last line.
-            while (true)
+            // Reading stops at a DRAW--- line or after the last line.
+            while (i < command_lines.Length)
             {
                 string[] command = JalvirixString.DevineString(command_lines[i]);
                 if (command.Length == 0 )
@@ -105,7 +106,7 @@ namespace TELLAREN
                 if (command[0] == "Tex2D")
                 {
                     if (command[2] != "=") MsgBox.Show("コードエラーです：" + command[2]);
-                    ValueName.Add(command[1]);
+                    TexDataName.Add(command[1]);
                     int aa = 0;
                     // Only the numeric-size form creates a texture; any other form records the
                     // name alone.
@@ -170,6 +171,7 @@ namespace TELLAREN
         }
         public void Dispose()
         {
+            Reset();
         }
     }
 }
