@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using GARVALIX;
 using Xunit;
@@ -142,6 +143,44 @@ namespace CL15.Tests
         }
 
         [Fact]
+        public void AreasGetTheirOwnFactionsAndFactionSelectDrawsEveryPoint()
+        {
+            ToChapterSelect();
+            // 地域 0,1,0 が交互に並び、地域の無い空きポイント (5) は追加の勢力へ
+            int[] got = G.Get(() =>
+            {
+                List<string[]> rows = G_Data.DataSet.Tables[(int)CL15D.FORMAT.MAP][0];
+                string[] keep = { rows[5][(int)DMAP.SEIRYOKU_INIT], rows[5][(int)DMAP.AREA], rows[7][(int)DMAP.AREA] };
+                try
+                {
+                    rows[5][(int)DMAP.SEIRYOKU_INIT] = "-1";
+                    rows[7][(int)DMAP.AREA] = "0";
+                    GameG_CL15.SetSyahon(0, false);
+                    return new[] { GameG_CL15.MapPoList[1].CurSeiryoku, GameG_CL15.MapPoList[4].CurSeiryoku, GameG_CL15.MapPoList[5].CurSeiryoku, GameG_CL15.MapPoList[7].CurSeiryoku, GameG_CL15.SeiryokuList.Count };
+                }
+                finally
+                {
+                    rows[5][(int)DMAP.SEIRYOKU_INIT] = keep[0];
+                    rows[5][(int)DMAP.AREA] = keep[1];
+                    rows[7][(int)DMAP.AREA] = keep[2];
+                    GameG_CL15.SetSyahon(0, false);
+                }
+            });
+            Assert.Equal(new[] { 48, 49, 50, 48, 51 }, got);
+
+            // 勢力の無いポイントも、選べる表より後ろの主勢力も、勢力選択の描画を止めない
+            G.Click(555, 486);
+            Assert.True(G.FrameUntil(() => Mode() == SLG_MainTask.MODE.SELECT_SEIRYOKU));
+            G.Run(() =>
+            {
+                GameG_CL15.MapPoList[1].CurSeiryoku = -1;
+                GameG_CL15.CanSelectSeiryoku.RemoveRange(2, GameG_CL15.CanSelectSeiryoku.Count - 2);
+            });
+            G.Frame(3);
+            G.Run(() => GameG_CL15.Init());
+        }
+
+        [Fact]
         public void PlayerTurnRecruitsMovesAndAttacks()
         {
             ToMapGame(0, () =>
@@ -157,6 +196,16 @@ namespace CL15.Tests
             });
             G.Click(790, 644);
             Assert.True(G.FrameUntil(() => CL15G.MI.CurMode == MainInterface.Mode.UNITWINDOW));
+
+            // 描画だけのとき (窓が動いている間) は押しても選ばない
+            G.MoveTo(100, 600);
+            Assert.Equal(-1, G.Get(() =>
+            {
+                GV.P_Input.SetButtonData(BUTTONDATA.MOUSELEFT, BUTTONSTATUS.ON);
+                int r = CL15G.MI.DrawUnitWindow(0, true, -1, 9999, GameG_CL15.SeiryokuList[0]);
+                GV.P_Input.SetButtonData(BUTTONDATA.MOUSELEFT, BUTTONSTATUS.OFF);
+                return r;
+            }));
 
             // 窓の空いたところは何も運ばない。剣士をお金で、シェードを精神で雇う
             Drag(300, 600, 180, 360);
@@ -296,6 +345,34 @@ namespace CL15.Tests
                 for (int i = 0; i < reckonings; i++) CL15G.SLG_Main_Ref.EnemyFunc_CalcCurrentData(48, true);
                 return CL15G.SLG_Main_Ref.EnemyFunc_Attack(0, 48, 0, 0, GameG_CL15.MapPoList, GameG_CL15.SeiryokuList, false);
             });
+        }
+
+        class ZeroRandom : Random
+        {
+            public override int Next(int min, int max) { return min; }
+        }
+
+        [Fact]
+        public void EnemyReckoningCountsOnlyEnemyNeighboursAndEmptyPointsAsWeakest()
+        {
+            // 勢力49 はポイント4,7 (どちらも空)。7 の隣の 6 (勢力3) に HP20 の剣士
+            ToMapGame(0, () => GameG_CL15.MapPoList[6].SetUnit(0, 0, 20, false));
+            G.Run(() => CL15G.SLG_Main_Ref.EnemyFunc_CalcCurrentData(49, false));
+            Assert.Equal(float.MinValue, G.Get(() => GameG_CL15.MapPoList[7].Enemy_PowerRatio_Surrond[1]));
+            Assert.Equal(float.MinValue, G.Get(() => GameG_CL15.MapPoList[7].Enemy_ImportanceForUnitSet));
+            Assert.Equal(0f, G.Get(() => GameG_CL15.MapPoList[4].Enemy_ImportanceForUnitSet));
+
+            // 周りが全部自分のポイント: 偏りの枝でも自分を攻めず、孤立の -100 が残る
+            FieldInfo rand = typeof(JalvirixFunc).GetField("Rand", BindingFlags.NonPublic | BindingFlags.Static);
+            float[] got = G.Get(() =>
+            {
+                foreach (int p in new[] { 6, 8, 9 }) GameG_CL15.MapPoList[p].CurSeiryoku = 49;
+                rand.SetValue(null, new ZeroRandom());
+                CL15G.SLG_Main_Ref.EnemyFunc_CalcCurrentData(49, true);
+                rand.SetValue(null, null);
+                return new float[] { GameG_CL15.MapPoList[7].Enemy_AttackTargetPoint, GameG_CL15.MapPoList[7].Enemy_ImportanceForAttackPoint };
+            });
+            Assert.Equal(new float[] { -1, -100 }, got);
         }
 
         [Fact]

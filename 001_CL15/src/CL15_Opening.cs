@@ -221,15 +221,15 @@ namespace CL15
                         tmp_seiryoku_maxnum[area] = tmp_max_seiryoku;
                         SeiryokuList.Add(new SeiryokuParam(tmp_max_seiryoku));
                     }
+                    MapPoList[i].CurSeiryoku = tmp_seiryoku_maxnum[area];
                 }
                 else
                 {
                     // Points without an area don't make a faction per point. A single extra
-                    // faction is added after the loop if any such point exists.
+                    // faction is added after the loop if any such point exists, and they all get it.
                     if (!flg_need_otherparty)
                         flg_need_otherparty = true;
                 }
-                MapPoList[i].CurSeiryoku = tmp_max_seiryoku;
             }
             // The extra faction gets the next free id, so it never collides with the per-area
             // ones.
@@ -237,6 +237,8 @@ namespace CL15
             {
                 tmp_max_seiryoku++;
                 SeiryokuList.Add(new SeiryokuParam(tmp_max_seiryoku));
+                for (int i = 0; i < point_num; i++)
+                    if (CL15D.GetString(CL15D.FORMAT.MAP, syahon_num, DMAP.NOUSE, i) != "1" && MapPoList[i].CurSeiryoku == -1) MapPoList[i].CurSeiryoku = tmp_max_seiryoku;
             }
 
             //--黒い霧の情報

@@ -660,7 +660,7 @@ namespace CL15
                             // repeat an item.
                             for (int j = 0; j < card_num; j++)
                             {
-                                if (EveParamList[itemevenum][j].Target[0] == i)
+                                if (EveParamList[itemevenum][j].UpParam[0] == 2 && EveParamList[itemevenum][j].Target[0] == i)
                                     issame = true;
                             }
 

@@ -114,8 +114,7 @@ namespace CL15
         public void Init()
         {
             SyoriType = TYPE.NO;
-            // Init sets NORMAL, not NO, so after a reset the type reports NORMAL.
-            UnitTypeForSet = UNIT_TYPE.NORMAL;
+            UnitTypeForSet = UNIT_TYPE.NO;
             UListNum_ForSet = -1;
             UnitNum_S_ForSet = -1;
 

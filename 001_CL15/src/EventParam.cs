@@ -227,7 +227,7 @@ namespace CL15
                         str += CL15D.GetString(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.NAME, Target[i]) + "を入手しました。\n今後、マップとして選択できます。";
                         break;
                     case 2:     //アイテム
-                        str += CL15D.GetString(CL15D.FORMAT.ITEM, 0, DMAPINFO.NAME, Target[i]) + "を入手しました。";
+                        str += CL15D.GetString(CL15D.FORMAT.ITEM, 0, DITEM.NAME, Target[i]) + "を入手しました。";
                         break;
                 }
             }

@@ -655,7 +655,7 @@ namespace CL15
                 int cursolstatus = CL15G.UMark.GetCursolStatus(curpoint.X, curpoint.Y, posx, defy + 6);
                 // Any status other than -1 accepts a click, while only status 0 counts as hover
                 // for the highlight.
-                if (cursolstatus != -1 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT)==BUTTONSTATUS.ON && 
+                if (!isonlydraw && cursolstatus != -1 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT)==BUTTONSTATUS.ON && 
                     cursel_listnum == -1)
                 {
                     ret = i;
@@ -680,7 +680,7 @@ namespace CL15
                     if (MasterunitList[i].CurSeishinCost > GameG_CL15.Seishin) continue;
                     if (CL15G.MapPoCont.CheckCanSelectMakousyouForList(i) == false) continue;
                     int cursolstatus = CL15G.UMark.GetCursolStatus(curpoint.X, curpoint.Y, posx, defy + 6);
-                    if (cursolstatus != -1 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.ON &&
+                    if (!isonlydraw && cursolstatus != -1 && GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) == BUTTONSTATUS.ON &&
                         cursel_listnum == -1)
                     {
                         ret2 = i;

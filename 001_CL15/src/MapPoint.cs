@@ -301,9 +301,11 @@ namespace CL15
                             > slist[polist[surrondpo].CurSeiryoku].Enemy_Power * 1.1f)
                             ret_ratio = 1.2f;
                         // Ratio = (own power * boost - enemy power) / own power; for example own
-                        // 100, boost 1.2 and enemy 60 gives 0.6. An undefended enemy gives 1.0. If
-                        // own power is 0 the division gives infinity or NaN.
-                        if (polist[surrondpo].Enemy_PointPower > 0)
+                        // 100, boost 1.2 and enemy 60 gives 0.6. An undefended enemy gives 1.0. With
+                        // no own power against a defended enemy the ratio is the lowest value.
+                        if (polist[surrondpo].Enemy_PointPower > 0 && surrondatkpower <= 0)
+                            Enemy_PowerRatio_Surrond[i] = float.MinValue;
+                        else if (polist[surrondpo].Enemy_PointPower > 0)
                             Enemy_PowerRatio_Surrond[i] =
                                 (surrondatkpower * ret_ratio -
                                 polist[surrondpo].Enemy_PointPower) / surrondatkpower;
@@ -334,11 +336,12 @@ namespace CL15
             }
             else
             {
-                // Starting from 0 keeps the lowest ratio, with the -1 entries included, so this
-                // ends at 0 or below; lower values mean a point under more threat.
+                // Starting from 0 keeps the lowest ratio of the enemy neighbours, so this ends at
+                // 0 or below; lower values mean a point under more threat.
                 Enemy_ImportanceForUnitSet = 0.0f;
                 for (int i = 0; i < Enemy_PowerRatio_Surrond.Length; i++)
                 {
+                    if (NextPointNum[i] < 0 || GameG_CL15.MapPoList[NextPointNum[i]].CurSeiryoku == CurSeiryoku) continue;
                     if (Enemy_ImportanceForUnitSet > Enemy_PowerRatio_Surrond[i])
                         Enemy_ImportanceForUnitSet = Enemy_PowerRatio_Surrond[i];
                 }
@@ -361,11 +364,9 @@ namespace CL15
                 Enemy_ImportanceForAttackPoint = -100.0f;
             }
 
-            // These resets come after the isolation check, so the -100 written there is always
-            // replaced with 0.
             Enemy_AttackTargetPoint = -1;
             Enemy_AttackTargetPointPart = -1;
-            Enemy_ImportanceForAttackPoint = 0.0f;
+            if (IsNextEnemyPoint) Enemy_ImportanceForAttackPoint = 0.0f;
 
             //ポイントの種類の偏りをなくす
             bool isbiyori = false;
@@ -375,7 +376,7 @@ namespace CL15
                 isbiyori = true;
             for (int i = 0; i < Enemy_PowerRatio_Surrond.Length; i++)
             {
-                if (NextPointNum[i] < 0) continue;
+                if (NextPointNum[i] < 0 || GameG_CL15.MapPoList[NextPointNum[i]].CurSeiryoku == CurSeiryoku) continue;
                 if (isbiyori)
                 {
                     if (GameG_CL15.MapPoList[NextPointNum[i]].CurSeiryoku == GameG_CL15.PlayerSeiryoku)

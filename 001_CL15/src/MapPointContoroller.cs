@@ -180,13 +180,15 @@ namespace CL15
             {
                 if (mplist[i].IsUse == false)
                     continue;
+                if (mplist[i].CurSeiryoku == -1)
+                    continue;
                 // The checks run in order: non-main factions and unselectable ones get frame 4
                 // before the player or hover frames are tried.
                 if (GameG_CL15.SeiryokuList[mplist[i].CurSeiryoku].SType != SeiryokuParam.SeiryokuType.MAIN)
                 {
                     texvertexnum = 4;
                 }
-                else if (GameG_CL15.CanSelectSeiryoku[mplist[i].CurSeiryoku] != 0)
+                else if (mplist[i].CurSeiryoku < GameG_CL15.CanSelectSeiryoku.Count && GameG_CL15.CanSelectSeiryoku[mplist[i].CurSeiryoku] != 0)
                 {
                     texvertexnum = 4;
                 }
@@ -431,9 +433,7 @@ namespace CL15
                 if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, GameG_CL15.UnitList[tmp9].BaseUnitNum) == 2)
                 {
                     justmarkseiretu_syurui = GameG_CL15.UnitList[tmp9].BaseUnitNum;
-                     // The lookup passes the unit list index tmp9 and not the unit kind, while
-                     // GetCanSetMakousyouPoint compares it against BaseUnitNum.
-                     Point tmp = GetCanSetMakousyouPoint(tmp9);
+                     Point tmp = GetCanSetMakousyouPoint(justmarkseiretu_syurui);
                     justmarkseiretu_po_num = tmp.X;
                     justmarkseiretu_popart_num = tmp.Y;
                 }

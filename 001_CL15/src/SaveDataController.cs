@@ -200,10 +200,8 @@ namespace CL15
             GameG_CL15.CurSeiryoku = GameG_CL15.PlayerSeiryoku;
 
             string str = sr.ReadString(1);
-            // On a mismatch one more string is read for the message, which consumes a further
-            // value from the stream.
             if (str != "SEIRYOKU_START")
-                GARVALIX.MsgBox.Show("勢力読み込み開始合図がありません:" + sr.ReadString(0));
+                GARVALIX.MsgBox.Show("勢力読み込み開始合図がありません:" + str);
 
             //勢力リストの数
             num = sr.ReadInt(1);
@@ -323,13 +321,14 @@ namespace CL15
             public void UpdateTime(int lap, int turn, int syahon)
             {
                 IsNew = false;
-                Year = DateTime.Now.Year;
-                Month = DateTime.Now.Month;
-                Day = DateTime.Now.Day;
-                Hour = DateTime.Now.Hour;
-                Minute = DateTime.Now.Minute;
-                Second = DateTime.Now.Second;
-                MiliSecond = DateTime.Now.Millisecond;
+                DateTime now = DateTime.Now;
+                Year = now.Year;
+                Month = now.Month;
+                Day = now.Day;
+                Hour = now.Hour;
+                Minute = now.Minute;
+                Second = now.Second;
+                MiliSecond = now.Millisecond;
 
                 Lap = lap;
                 Turn = turn;

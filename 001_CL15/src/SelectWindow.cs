@@ -120,8 +120,7 @@ namespace CL15
     			
     			    if ( status == CobjButton.ButtonStatus.ON_MOUSE ) // ボタン上にマウスオーバーした
 				    {
-					    // Hover only changes the local select value, which is not returned or used
-					    // for the comment below; the comment always follows cur_syahon.
+					    // Hover shows that map's comment below instead of cur_syahon's.
 					    select = a;
 				    }
 				    else if ( status == CobjButton.ButtonStatus.ON_PUSH ) // ボタンをクリックした
@@ -164,7 +163,7 @@ namespace CL15
             SelectSyahonMojiTex.Draw( posx + 105, posy + 50, (int)alpha );
 
             // コメント
-			string Copy = CL15D.GetString( CL15D.FORMAT.MAPINFO, 0, DMAPINFO.COMMENT, cur_syahon );
+			string Copy = CL15D.GetString( CL15D.FORMAT.MAPINFO, 0, DMAPINFO.COMMENT, select );
 			BlackText.Draw( Copy, posx + 22, posy + 261, alpha );
 
 			return ret;

@@ -574,6 +574,7 @@ namespace CL15
                 TarPo.Y = tar_popart;
                 UnitSNum = unit_snum;
                 Syahon = syahon;
+                Timer = 0;
             }
         }
 
