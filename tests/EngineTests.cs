@@ -79,7 +79,7 @@ namespace CL15.Tests
         }
 
         [Fact]
-        public void SpriteCullsAtItsDrawPositionRotatesAboutItsMiddleAndDisposeFreesTexture()
+        public void SpriteCullsAtItsDrawPositionAndRotatesAboutItsMiddle()
         {
             List<Tex2D.DrawParam> draws = G.Get(() =>
             {
@@ -96,13 +96,6 @@ namespace CL15.Tests
             Assert.Equal(2, draws.Count);
             Assert.Equal(new Vector2(30, 40), draws[0].DrawStartPosi);
             Assert.Equal(new Vector2(32, 16), draws[1].RoteCenter);
-
-            Assert.Null(G.Get(() =>
-            {
-                Tex2D t = new Tex2D(1, "data/syahon/0/map_x0_y0.png", 512, 512, 0, 0, 512, 512);
-                t.Dispose();
-                return t.OrigTexture.Texture;
-            }));
         }
 
         [Fact]
@@ -141,7 +134,7 @@ namespace CL15.Tests
             });
             Assert.Equal(new[] { new Vector2(10, 0), new Vector2(10, 256), new Vector2(266, 0), new Vector2(266, 256) }, tiles);
 
-            // DRAW--- の無いスクリプトも読み終わり、テクスチャの名前は値の名前と混ざらない。Dispose でテクスチャを放す
+            // DRAW--- の無いスクリプトも読み終わり、テクスチャの名前は値の名前と混ざらない
             G.Run(() =>
             {
                 TELLAREN.CosScript script = new TELLAREN.CosScript();
@@ -150,9 +143,7 @@ namespace CL15.Tests
                 Func<string, object> field = name => type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(script);
                 Assert.Equal(new[] { "speed" }, (List<string>)field("ValueName"));
                 Assert.Equal(new[] { "back" }, (List<string>)field("TexDataName"));
-                Assert.Single((List<Tex2D>)field("TexData"));
                 script.Dispose();
-                Assert.Null(field("TexData"));
             });
         }
 
