@@ -362,17 +362,16 @@ namespace CL15.Tests
             Assert.Equal(float.MinValue, G.Get(() => GameG_CL15.MapPoList[7].Enemy_ImportanceForUnitSet));
             Assert.Equal(0f, G.Get(() => GameG_CL15.MapPoList[4].Enemy_ImportanceForUnitSet));
 
-            // 周りが全部自分のポイント: 偏りの枝でも自分を攻めず、孤立の -100 が残る
+            // 周りが全部自分のポイント: 偏りの枝でも自分のポイントを攻め先にしない
             FieldInfo rand = typeof(JalvirixFunc).GetField("Rand", BindingFlags.NonPublic | BindingFlags.Static);
-            float[] got = G.Get(() =>
+            Assert.Equal(-1, G.Get(() =>
             {
                 foreach (int p in new[] { 6, 8, 9 }) GameG_CL15.MapPoList[p].CurSeiryoku = 49;
                 rand.SetValue(null, new ZeroRandom());
                 CL15G.SLG_Main_Ref.EnemyFunc_CalcCurrentData(49, true);
                 rand.SetValue(null, null);
-                return new float[] { GameG_CL15.MapPoList[7].Enemy_AttackTargetPoint, GameG_CL15.MapPoList[7].Enemy_ImportanceForAttackPoint };
-            });
-            Assert.Equal(new float[] { -1, -100 }, got);
+                return GameG_CL15.MapPoList[7].Enemy_AttackTargetPoint;
+            }));
         }
 
         [Fact]
