@@ -150,7 +150,7 @@ namespace CL15.Tests
             int[] got = G.Get(() =>
             {
                 List<string[]> rows = G_Data.DataSet.Tables[(int)CL15D.FORMAT.MAP][0];
-                string[] keep = { rows[5][(int)DMAP.SEIRYOKU_INIT], rows[5][(int)DMAP.AREA], rows[7][(int)DMAP.AREA] };
+                string[] keep = { rows[5][(int)DMAP.SEIRYOKU_INIT], rows[7][(int)DMAP.AREA] };
                 try
                 {
                     rows[5][(int)DMAP.SEIRYOKU_INIT] = "-1";
@@ -161,8 +161,7 @@ namespace CL15.Tests
                 finally
                 {
                     rows[5][(int)DMAP.SEIRYOKU_INIT] = keep[0];
-                    rows[5][(int)DMAP.AREA] = keep[1];
-                    rows[7][(int)DMAP.AREA] = keep[2];
+                    rows[7][(int)DMAP.AREA] = keep[1];
                     GameG_CL15.SetSyahon(0, false);
                 }
             });
