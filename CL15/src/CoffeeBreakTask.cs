@@ -102,7 +102,7 @@ namespace CL15
             for (int i = 0; i < IsAreadyCoffeeNum.Count; i++)
                 sw.Write(IsAreadyCoffeeNum[i]);
             if (GameG_CL15.IsAreadyChoise_Event == null)
-                sw.Write((int)0);
+                sw.Write(0);
             else
             {
                 sw.Write(GameG_CL15.IsAreadyChoise_Event.Count);
@@ -576,7 +576,7 @@ namespace CL15
                     {
                         // The book columns are read as consecutive enum values, MAKOUSYOU1 and
                         // then the next one. A "-1" cell ends the list.
-                        string data_debug = CL15D.GetString(CL15D.FORMAT.EVENT, eve_num, (DEVENT)(DEVENT.MAKOUSYOU1 + j), i);
+                        string data_debug = CL15D.GetString(CL15D.FORMAT.EVENT, eve_num, DEVENT.MAKOUSYOU1 + j, i);
                         if (data_debug == "-1")//空欄だよ。「-1」だと空白。
                         {
                             break;

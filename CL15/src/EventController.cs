@@ -191,14 +191,14 @@ namespace CL15
                 if (MaNum[1] != -1) posi_up = -30;
                 else posi_up = 22;
 
-                int mouth_copy_max = CL15D.GetInt(CL15D.FORMAT.EVENT, CurCoffeeNum, (DEVENT)((int)DEVENT.SAY_MA1_GRA + fpoint), EveSNum);
+                int mouth_copy_max = CL15D.GetInt(CL15D.FORMAT.EVENT, CurCoffeeNum, DEVENT.SAY_MA1_GRA + fpoint, EveSNum);
                 CharaTex[MaNum[i]].ChangeUseVertexNum(mouth_copy_max);
                 CharaTex[MaNum[i]].Draw(200, 98 + 95 * slide_cnt + posi_up, alpha);
                 CharaNameTex.ChangeUseVertexNum(MaNum[i]);
                 CharaNameTex.Draw(200, 215 + 95 * slide_cnt + posi_up, alpha);
 
                 FukidashiTex.Draw(280, 145 + 95 * slide_cnt + posi_up, alpha);
-                string mes = CL15D.GetString(CL15D.FORMAT.EVENT, CurCoffeeNum, (DEVENT)((int)DEVENT.SAY_MA1_COMMENT + fpoint), EveSNum);
+                string mes = CL15D.GetString(CL15D.FORMAT.EVENT, CurCoffeeNum, DEVENT.SAY_MA1_COMMENT + fpoint, EveSNum);
                 string[] stmp = mes.Split('\n');
                 int yofset = 0;
                 // Vertical centering inside the balloon: fewer lines start lower (1 line +27, 2

@@ -76,7 +76,7 @@ namespace CL15
             int kotei_get = -1;
             // A location marked GET_ITEM always gives the map-unlock choice; otherwise two
             // speakers draw cases 0-4 and one speaker cases 0-3 (the upper bound is exclusive).
-            if (CL15D.GetInt(CL15D.FORMAT.LOCATION, 0, (object)DLOCATION.GET_ITEM, LocationNum) == 1) kotei_get = 5;
+            if (CL15D.GetInt(CL15D.FORMAT.LOCATION, 0, DLOCATION.GET_ITEM, LocationNum) == 1) kotei_get = 5;
             else if (Makousyou.Count == 2) kotei_get = JalvirixFunc.GetRandomNum(0, 5);
             else kotei_get = JalvirixFunc.GetRandomNum(0, 4);
 
@@ -145,7 +145,7 @@ namespace CL15
                     }
                     Cost_Maryoku += 15 + JalvirixFunc.GetRandomNum(-4, 3);
                     // Example: levels 10 and 20 with reduction 1 give 15+r+(20-2)+(40-2) = 71+r.
-                    for (int i = 0; i < Target.Count; i++) Cost_Maryoku += (int)(GameG_CL15.UnitList[Target[i]].Lv * 2) - (maryoku_down * 2);
+                    for (int i = 0; i < Target.Count; i++) Cost_Maryoku += GameG_CL15.UnitList[Target[i]].Lv * 2 - (maryoku_down * 2);
                     break;
                 case 5:     //ランダムに個人用会場開放
                     Target.Add(0);

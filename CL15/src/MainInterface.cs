@@ -387,7 +387,7 @@ namespace CL15
             DrawSystemWaku(Type.SLG, Move, draw);
             DrawMainButton(Type.SLG, Move, draw);
 
-            int unit = DrawUnitWindow(UnitWindowMove, draw, cursol_unit, money, GameG_CL15.SeiryokuList[(int)seiryoku]);
+            int unit = DrawUnitWindow(UnitWindowMove, draw, cursol_unit, money, GameG_CL15.SeiryokuList[seiryoku]);
 
             return unit;
         }

@@ -2572,7 +2572,7 @@ namespace CL15
                         CurMode = MODE.SLG_MAIN;
                         CL15G.MI.InitSetForSLG();
 
-                        CL15G.Music.Play((CL15MusicContoroler.MUSIC_TYPE)(CL15MusicContoroler.MUSIC_TYPE.SLG_0 + GameG_CL15.CurSyahon), true);
+                        CL15G.Music.Play(CL15MusicContoroler.MUSIC_TYPE.SLG_0 + GameG_CL15.CurSyahon, true);
                     }
                     break;
 
@@ -2671,7 +2671,7 @@ namespace CL15
                     else if (mapnum != -1) CurMode = MODE.SLG_MAPLOAD_WAIT;
                     else CurMode = MODE.SLG_FADIN_FROM_SAVELOAD;
 
-                    CL15G.Music.Play((CL15MusicContoroler.MUSIC_TYPE)(CL15MusicContoroler.MUSIC_TYPE.SLG_0 + GameG_CL15.CurSyahon), true);
+                    CL15G.Music.Play(CL15MusicContoroler.MUSIC_TYPE.SLG_0 + GameG_CL15.CurSyahon, true);
                     break;
             }
         }

@@ -83,13 +83,13 @@ namespace CL15
 				// on this, since it indexes UnitList without growing it.
 				for( int i=0; i<10; i++ )
 				{
-					string unit_snum = CL15D.GetString( CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(DSEIRYOKU.UNIT0_TYPE+i), datas_num );
+					string unit_snum = CL15D.GetString( CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.UNIT0_TYPE+i, datas_num );
 					if( unit_snum == "-1" ) UnitList.Add( new UnitParam( CL15C.NOUNIT ) );
 					else
 					{
 						UnitList.Add( new UnitParam( unit_snum ) );
 						//個別HP基本値
-						UnitList[i].Koyou_HP_Base = CL15D.GetInt( CL15D.FORMAT.SEIRYOKU, 0, (DSEIRYOKU)(DSEIRYOKU.UNIT0_HP+i), datas_num );
+						UnitList[i].Koyou_HP_Base = CL15D.GetInt( CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.UNIT0_HP+i, datas_num );
 						// Base numbers below 3 count as variable units, the rest as static. Local
 						// factions count every unit as variable.
 						if( UnitList[UnitList.Count-1].BaseUnitNum < 3 )	NumVariableUnit++;
@@ -100,13 +100,13 @@ namespace CL15
 			case SeiryokuType.DOKURITU:
 				for( int i=0; i<10; i++ )
 				{
-					string unit_snum = CL15D.GetString( CL15D.FORMAT.SEIRYOKU, 1, (DSEIRYOKU)(DSEIRYOKU.UNIT0_TYPE+i), 0 );
+					string unit_snum = CL15D.GetString( CL15D.FORMAT.SEIRYOKU, 1, DSEIRYOKU.UNIT0_TYPE+i, 0 );
 					if( unit_snum == "-1" ) UnitList.Add( new UnitParam( CL15C.NOUNIT ) );
 					else
 					{
 						UnitList.Add( new UnitParam( unit_snum ) );
 						//個別HP基本値
-						UnitList[i].Koyou_HP_Base = CL15D.GetInt( CL15D.FORMAT.SEIRYOKU, 1, (DSEIRYOKU)(DSEIRYOKU.UNIT0_HP+i), 0 );
+						UnitList[i].Koyou_HP_Base = CL15D.GetInt( CL15D.FORMAT.SEIRYOKU, 1, DSEIRYOKU.UNIT0_HP+i, 0 );
 						NumVariableUnit++;
 					}
 				}

@@ -169,9 +169,9 @@ namespace GARVALIX
             // Pass -1 to leave that axis unchanged. For example, x=256 on a 512 base gives a scale
             // of 0.5.
             if(x!=-1)
-                Params.DrawSize.X = (float)x / (float)DrawSize_Base.X;
+                Params.DrawSize.X = (float)x / DrawSize_Base.X;
             if(y!=-1)
-                Params.DrawSize.Y = (float)y / (float)DrawSize_Base.Y;
+                Params.DrawSize.Y = (float)y / DrawSize_Base.Y;
         }
 
         public void Draw(int alpha)

@@ -176,7 +176,7 @@ namespace TELLAREN
                     {
                         // The +1 keeps the first frame visible; e.g. Fadein_End_Frame 4 gives
                         // alpha 51, 102, 153, 204 on frames 0 to 3, then 255.
-                        float df = (float)((float)loop_frame + 1f) / ((float)Fadein_End_Frame + 1f);
+                        float df = ((float)loop_frame + 1f) / ((float)Fadein_End_Frame + 1f);
                         col = (int)((float)col * df);
                     }
                 }
@@ -186,7 +186,7 @@ namespace TELLAREN
                     {
                         // Falls from near full toward 1/(span+1); e.g. end 10, start 6: frame 7
                         // gives 4/5 of 255 = 204, frame 10 gives 51.
-                        float df = (float)((float)EndFrame - (float)loop_frame + 1f) / ((float)EndFrame - (float)Fadeout_Start_Frame + 1f);
+                        float df = ((float)EndFrame - (float)loop_frame + 1f) / ((float)EndFrame - (float)Fadeout_Start_Frame + 1f);
                         col = (int)((float)col * df);
                     }
                 }
