@@ -106,9 +106,9 @@ namespace CL15
             GameG_CL15.NumPoint_All = 0;
             GameG_CL15.Makousyou_AreadySet = 1;
 
-            // Twelve slots, matching CL15C.ITEM_NUM. Other code reads slots 5, 10 and 11 directly,
+            // One slot per item, in ITEM_NAME order. Other code reads slots by their ITEM_NAME,
             // so the array must hold at least 12.
-            ItemList = new ItemParam[12];
+            ItemList = new ItemParam[CL15C.ITEM_NUM];
             for (int i = 0; i < ItemList.Length; i++) ItemList[i] = new ItemParam(i,i);
 
             // One entry per unit number from 0 to UNIT_MAKOUSYOU_END inclusive, so 23 entries with
@@ -397,7 +397,7 @@ namespace CL15
             {
                 GameG_CL15.Gekiha_Kuroikiri++;
                 GameG_CL15.Seishin += 2;
-                GameG_CL15.Seishin += (int)ItemList[11].ItemSyoriCalc();
+                GameG_CL15.Seishin += (int)ItemList[(int)ItemParam.ITEM_NAME.Maryoku_Shinzui].ItemSyoriCalc();
             }
             else
                 GameG_CL15.Gekiha_Unit++;
@@ -439,7 +439,7 @@ namespace CL15
             // 1.5 × 1 turns 100 experience into 180.
             float bonus = CL15D.GetFloat(CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.UNIT_BONUS, player_seiryoku);
                 bonus *= CL15D.GetFloat(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.EXP_BONUS, GameG_CL15.CurSyahon);
-                bonus *= ItemList[5].ItemSyoriCalc();
+                bonus *= ItemList[(int)ItemParam.ITEM_NAME.Kenjya_No_Hai].ItemSyoriCalc();
             get_exp = (int)(get_exp * bonus);
 
             //コストチャレンジ
@@ -547,7 +547,7 @@ namespace CL15
             float seiryoku_bonus = CL15D.GetFloat(CL15D.FORMAT.SEIRYOKU, 0, DSEIRYOKU.MARYOKU_BONUS, PlayerSeiryoku);
             int num_point = CL15G.SLG_Main_Ref.GetPointNum(PlayerSeiryoku);
             // Each unit of the item 10 value adds 0.3 to its rate.
-            float item_rate = 1f + 0.3f * GameG_CL15.ItemList[10].ItemSyoriCalc();
+            float item_rate = 1f + 0.3f * GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Nenki_No_Haitta_Hue].ItemSyoriCalc();
             float s_bonus = map_bonus + seiryoku_bonus + item_rate - 2;
 
             int result_bonus = GameG_CL15.CalcBonus_Kyoten(num_point, s_bonus);

@@ -245,7 +245,7 @@ namespace CL15
                         }
                     }
                     // A non-zero B_Order from MI starts the fade-out that leaves the break screen.
-                    if ((int)CL15G.MI.B_Order != 0)
+                    if (CL15G.MI.B_Order != MainInterface.BUTTON_ORDER.NO)
                     {
                         CurMode = Mode.FADEOUT;
                     }
@@ -486,7 +486,7 @@ namespace CL15
             FadeinoutAlpha = 255;
             if (isflag_reset)
                 CalcNextEventNum();
-            GameG_CL15.CurSyahon = -1;
+            GameG_CL15.CurSyahon = CL15C.COFFEE_BREAK_SYAHONNUM;
             GameG_CL15.CurTurn = 0;
             GameG_CL15.Makousyou_AreadySet = 0;
             //撃破異能個数とかもリセットする

@@ -135,7 +135,7 @@ namespace CL15
             if (LoadNum != -1)
             {
                 SaveCont.Load(LoadNum);
-                if (GameG_CL15.CurSyahon == -1) CL15G.Coffee_Ref.MoveToCoffee(false);
+                if (GameG_CL15.CurSyahon == CL15C.COFFEE_BREAK_SYAHONNUM) CL15G.Coffee_Ref.MoveToCoffee(false);
                 else CL15G.SLG_Main_Ref.MoveToSLG(SLG_MainTask.MODE_MOVE_TO_SLG.MAIN_SLG, -1, false, true);
                 return;
             }

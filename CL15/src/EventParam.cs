@@ -71,7 +71,7 @@ namespace CL15
             UpRate = new List<int>();
 
             //消費値軽減中身
-            int maryoku_down = (int)GameG_CL15.ItemList[7].ItemSyoriCalc();
+            int maryoku_down = (int)GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Hanagara_No_Hankachi].ItemSyoriCalc();
 
             int kotei_get = -1;
             // A location marked GET_ITEM always gives the map-unlock choice; otherwise two

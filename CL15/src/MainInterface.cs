@@ -424,7 +424,7 @@ namespace CL15
                 case Mode.NORMAL:
                     // Once an order is pending, the buttons are only drawn, so no second order can
                     // replace it before MoveToOtherMode clears it.
-                    if ((int)B_Order != 0) draw = true;
+                    if (B_Order != BUTTON_ORDER.NO) draw = true;
                     break;
             }
             

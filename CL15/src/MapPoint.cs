@@ -124,7 +124,7 @@ namespace CL15
             for (int i = 0; i < 4; i++)
             {
                 int tmp8 = CL15D.GetInt(CL15D.FORMAT.MAP, syahon,
-                    (DMAP)(3 + i), num_sdata);
+                    DMAP.LINK_0 + i, num_sdata);
                 if (tmp8 != -1)
                     if (CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.NOUSE,
                         tmp8) == 1)
@@ -253,7 +253,7 @@ namespace CL15
             {
                 //周りの防御力を加算していく。
                 surrondpo = CL15D.GetInt(CL15D.FORMAT.MAP, syahon,
-                   (DMAP)(3 + i), DataSNum);
+                   DMAP.LINK_0 + i, DataSNum);
                 if (surrondpo == -1)
                     continue;
                 if (polist[surrondpo].IsUse == false)
@@ -274,7 +274,7 @@ namespace CL15
             for (int i = 0; i < Enemy_PowerRatio_Surrond.Length; i++)
             {
                 surrondpo = CL15D.GetInt(CL15D.FORMAT.MAP, syahon,
-                    (DMAP)(3 + i), DataSNum);
+                    DMAP.LINK_0 + i, DataSNum);
                 if (surrondpo == -1)
                 {
                     Enemy_PowerRatio_Surrond[i] = -1;

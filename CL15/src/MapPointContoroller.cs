@@ -333,7 +333,7 @@ namespace CL15
             // Unit type 3 is never given the level bonus below, even when it belongs to an
             // opponent faction.
             bool isfukuhan = false;
-            if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, 1, unit_snum) == 3)
+            if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, unit_snum) == 3)
                 isfukuhan = true;
 
             int henka = 0;
@@ -354,7 +354,7 @@ namespace CL15
                 }
                 // Scaled by item 6's factor; for example a bonus of 50 with a factor of 1.2
                 // becomes 60.
-                henka = (int)(henka * GameG_CL15.ItemList[6].ItemSyoriCalc());
+                henka = (int)(henka * GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Yuganda_Renzu].ItemSyoriCalc());
             }
 
             // isadd is true, so a unit of the same kind already in the slot has its HP and MaxHP

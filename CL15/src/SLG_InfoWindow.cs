@@ -236,7 +236,7 @@ namespace CL15
           // TURN_ZERO, the first enum value, 300 per second (about 0.85 s); TURN_ZERO 800 per
           // second.
           if (CurWindowType == WindowType.TURNEND) Alpha -= GV.P_Timer.GetDeltaTime() * 2000.0f;
-          else if(End_Type > 0) Alpha -= GV.P_Timer.GetDeltaTime() * 300.0f;
+          else if(End_Type > EndType.TURN_ZERO) Alpha -= GV.P_Timer.GetDeltaTime() * 300.0f;
           else Alpha -= GV.P_Timer.GetDeltaTime() * 800.0f;
 
           if (Alpha <= 0f)
@@ -452,7 +452,7 @@ namespace CL15
 
         TextDraw_Black.Draw("アイテム", x, y + 40, alpha);
         // 年季の入った笛の個数
-        int item_num = (int)GameG_CL15.ItemList[10].ItemSyoriCalc();
+        int item_num = (int)GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Nenki_No_Haitta_Hue].ItemSyoriCalc();
         if (item_num != 0)
         {
           TextDraw_Black.Draw("年季の入った笛", x + 112, y + 40, alpha);

@@ -325,7 +325,7 @@ namespace CL15
             for (int i = 0; i < 4; i++)
             {
                 // Map columns 3–6 hold the four neighbours of a point.
-                int cur_po = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, (DMAP)(3 + i), po1);
+                int cur_po = CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.LINK_0 + i, po1);
                 if (cur_po == po2) return true;
             }
             return false;
@@ -1229,7 +1229,7 @@ namespace CL15
                         UnitParam.UNIT_STATUS unit_st = UnitParam.UNIT_STATUS.NORMAL;
                         // A status result of 5 inflicts CONFUSE and cancels the counter, because a
                         // confused target cannot strike back.
-                        if (is_change_status == 5)
+                        if (is_change_status == (int)UnitParam.UNIT_STATUS.CONFUSE)
                         {
                             unit_st = UnitParam.UNIT_STATUS.CONFUSE;
                             counter_unit = -1;
@@ -1272,12 +1272,12 @@ namespace CL15
                         int r_is_change_status = IsChangeStatus(t_po, battle_type, b_po, b_popart, po_list);
                         int r_heal_amount = 0;
                         UnitParam.UNIT_STATUS r_unit_st = UnitParam.UNIT_STATUS.NORMAL;
-                        if (r_is_change_status == 5)
+                        if (r_is_change_status == (int)UnitParam.UNIT_STATUS.CONFUSE)
                         {
                             r_unit_st = UnitParam.UNIT_STATUS.CONFUSE;
                             r_counter_unit = -1;
                         }
-                        else if (r_is_change_status == 6) r_unit_st = UnitParam.UNIT_STATUS.GOUKA;
+                        else if (r_is_change_status == (int)UnitParam.UNIT_STATUS.GOUKA) r_unit_st = UnitParam.UNIT_STATUS.GOUKA;
 
                         B_Result.Add(new BattleResult(BattleResult.TYPE.UNIT_ATTACK, b_po, b_popart, t_po, battle_type, null, po_list, null, false,1.0f,0,r_unit_st,null));
                         if (r_renkei_unit != -1) B_Result.Add(new BattleResult(BattleResult.TYPE.UNIT_RENKEI_ATTACK, b_po, b_popart, t_po, battle_type, null, po_list, B_Result[B_Result.Count - 1], true, 1.0f,0,r_unit_st,null));
@@ -1635,7 +1635,7 @@ namespace CL15
                             R_TargetUnitHP[0] = p_attack.X; 
                             R_TargetUnitDamage[0] = p_attack.Y;
 
-                            if ((int)st != 0) R_TargetUnitStatus = st;
+                            if (st != UnitParam.UNIT_STATUS.NORMAL) R_TargetUnitStatus = st;
                             break;
                         case TYPE.UNIT_RENKEI_ATTACK:
 
@@ -1649,7 +1649,7 @@ namespace CL15
                             R_TargetUnitHP[0] = p_attack.X;
                             R_TargetUnitDamage[0] = p_attack.Y;
 
-                            if ((int)st != 0) R_TargetUnitStatus = st;
+                            if (st != UnitParam.UNIT_STATUS.NORMAL) R_TargetUnitStatus = st;
                             break;
                         case TYPE.UNIT_ATTACK_MULTI:
                             R_TargetUnitHP = new int[2];
@@ -1664,7 +1664,7 @@ namespace CL15
                             R_TargetUnitHP[1] = p_attack_1.X;
                             R_TargetUnitDamage[1] = p_attack_1.Y;
 
-                            if ((int)st != 0) R_TargetUnitStatus = st;
+                            if (st != UnitParam.UNIT_STATUS.NORMAL) R_TargetUnitStatus = st;
                             break;
                         case TYPE.UNIT_DIFFENCE:
                             Point p_diff = CalcDamage(false, 0, po_list,false,-1,DamageRate,base_heal_amount,false,false);
@@ -1751,7 +1751,7 @@ namespace CL15
                             // does not inherit it. A confused survivor is marked as having acted
                             // (TurnEnd 2), so it skips its next move.
                             if (polist[TargetPoNum].Unit[TargetPoPartNum[0]].BaseUnitNum == CL15C.NOUNIT) polist[TargetPoNum].Unit[TargetPoPartNum[0]].Status = UnitParam.UNIT_STATUS.NORMAL;
-                            else if ((int)R_TargetUnitStatus != 0)
+                            else if (R_TargetUnitStatus != UnitParam.UNIT_STATUS.NORMAL)
                             {
                                 polist[TargetPoNum].Unit[TargetPoPartNum[0]].Status = R_TargetUnitStatus;
                                 if(polist[TargetPoNum].Unit[TargetPoPartNum[0]].Status == UnitParam.UNIT_STATUS.CONFUSE) polist[TargetPoNum].Unit[TargetPoPartNum[0]].TurnEnd = 2;
@@ -1827,7 +1827,7 @@ namespace CL15
 
                             for (int i = 0; i < 2; i++)
                             {
-                                if ((int)R_TargetUnitStatus != 0)
+                                if (R_TargetUnitStatus != UnitParam.UNIT_STATUS.NORMAL)
                                 {
                                     polist[TargetPoNum].Unit[TargetPoPartNum[i]].Status = R_TargetUnitStatus;
                                     if (polist[TargetPoNum].Unit[TargetPoPartNum[i]].Status == UnitParam.UNIT_STATUS.CONFUSE) polist[TargetPoNum].Unit[TargetPoPartNum[i]].TurnEnd = 2;

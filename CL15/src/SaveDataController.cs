@@ -134,7 +134,7 @@ namespace CL15
             GameG_CL15.CurTotalTurn = SInfo[datanum].Turn;
             GameG_CL15.CurSyahon = SInfo[datanum].SyahonNum;
             // A scenario number of -1 means none is selected, so SetSyahon is skipped.
-            if (GameG_CL15.CurSyahon != -1)
+            if (GameG_CL15.CurSyahon != CL15C.COFFEE_BREAK_SYAHONNUM)
                 GameG_CL15.SetSyahon(GameG_CL15.CurSyahon, false);
 
             GameG_CL15.Gekiha_Unit = sr.ReadInt(1);

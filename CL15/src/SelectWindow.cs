@@ -232,11 +232,11 @@ namespace CL15
             BlackPopText = new CobjOrgTextDraw( CL15G.PFontData, 0, 0, Color.Black, 20 );
 
             // 勢力名テクスチャ
-            SeiryokuNameTex = new Tex2D( 9, 48, 0, 0, 256, 32 );
+            SeiryokuNameTex = new Tex2D( 9, CL15C.NUM_SEIRYOKU, 0, 0, 256, 32 );
             // Faction names 0 to 31 come from the column at u=256 and 32 to 47 from the column at
             // u=512, each 32 pixels tall, so faction ids above 47 have no name frame.
             for ( int a = 0; a < 32; a++ ) SeiryokuNameTex.SetTexUV( a, 256, 32 * a, 256, 32 );
-            for ( int a = 32; a < 48; a++ ) SeiryokuNameTex.SetTexUV( a, 512, ( a - 32 ) * 32, 256, 32 );
+            for ( int a = 32; a < CL15C.NUM_SEIRYOKU; a++ ) SeiryokuNameTex.SetTexUV( a, 512, ( a - 32 ) * 32, 256, 32 );
 
             // ボタン２種
             SelectButton = new CobjButton[ 2 ];

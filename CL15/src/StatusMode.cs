@@ -129,7 +129,7 @@ namespace CL15
             // 12 entries.
             if ( 609 < po.X && po.X < 952)
             {
-                for(int i = 0 ; i < 12 ; i ++)
+                for(int i = 0 ; i < CL15C.ITEM_NUM ; i ++)
                 {
                     int list_y = 243 + i * 20;
                     if( list_y < po.Y && po.Y <= list_y + 20)

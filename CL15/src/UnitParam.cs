@@ -103,7 +103,7 @@ namespace CL15
 			Status			= UNIT_STATUS.NORMAL;
 			ListNum_Kuroikiri = -1;
 
-			if( BaseUnitNum == -1 ) MsgBox.Show( "未設定のユニット名です："+name );
+			if( BaseUnitNum == CL15C.NOUNIT ) MsgBox.Show( "未設定のユニット名です："+name );
 
 		}
 
@@ -243,8 +243,8 @@ namespace CL15
 
 		public void SetNoUnit()
 		{
-			BaseUnitNum		= -1;
-			CurUnitNum		= -1;
+			BaseUnitNum		= CL15C.NOUNIT;
+			CurUnitNum		= CL15C.NOUNIT;
 			CostRate		= 1f;
 			CurSeishinCost	= 0;
 

@@ -48,7 +48,7 @@ namespace GARVALIX
             for (int lo = 0; lo < BaseTexCutArea.Length; lo++)
                 BaseTexCutArea[lo] = new Rectangle(0, 0, width, height);
 
-            Params.TexColor = new Microsoft.Xna.Framework.Color(255,255,255);
+            Params.TexColor = Microsoft.Xna.Framework.Color.White;
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace GARVALIX
             for (int lo = 0; lo < BaseTexCutArea.Length; lo++)
                 BaseTexCutArea[lo] = new Rectangle(0, 0, s_x, s_y);
 
-            Params.TexColor = new Color(255, 255, 255);
+            Params.TexColor = Color.White;
 
         }
 

@@ -106,7 +106,7 @@ namespace GARVALIX
         public Matrix MatView = Matrix.Identity;
         public Matrix MatProj = Matrix.Identity;
         public Vector3[] CameraParam = null;//0にカメラ座標 1にターゲット0のｔがｙが入る
-        public Vector4 LightColor = new Color(255, 255, 255, 255).ToVector4();
+        public Vector4 LightColor = Color.White.ToVector4();
 
         /// <summary>
         /// width and height replace the readonly defaults before the back buffer size is set.
@@ -137,7 +137,7 @@ namespace GARVALIX
             TaskManager.Init();
             // The first task is added before Initialize runs, so GV is not yet set up when it is
             // queued.
-            TaskManager.Add(first_task, TaskType.SYSTEM,1);
+            TaskManager.Add(first_task, TaskType.SYSTEM,(int)TaskPrio.SYSTEM_INIT);
 
         }
 
@@ -156,7 +156,7 @@ namespace GARVALIX
             CameraParam = new Vector3[2];
             // CameraParam is all zeros here, so position and target are the same; Draw sets a real
             // camera before any view matrix is used.
-            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], new Vector3(0, 1, 0));
+            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], Vector3.Up);
             MatProj = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45.0f), GraphicManager.GraphicsDevice.Viewport.AspectRatio, 0.01f, 10000.0f);
 
             LightVec = new Vector4(1, -1, -1, 1);
@@ -298,14 +298,14 @@ namespace GARVALIX
             }
             // The view matrix is rebuilt after every camera change with +Y as up. Looking straight
             // along Y makes the matrix degenerate.
-            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], new Vector3(0, 1, 0));
+            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], Vector3.Up);
         }
         public void SetCameraParam(Vector3 camera_posi, Vector3 target)
         {
 
             CameraParam[0] = camera_posi;
             CameraParam[1] = target;
-            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], new Vector3(0, 1, 0));
+            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], Vector3.Up);
         }
 
        
@@ -331,7 +331,7 @@ namespace GARVALIX
 
             }
 
-            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], new Vector3(0, 1, 0));
+            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], Vector3.Up);
 
         }
 
@@ -352,7 +352,7 @@ namespace GARVALIX
 
             CameraParam[1] = vec + CameraParam[0];
 
-            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], new Vector3(0, 1, 0));
+            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], Vector3.Up);
 
         }
 
@@ -375,7 +375,7 @@ namespace GARVALIX
                     break;
             }
 
-            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], new Vector3(0, 1, 0));
+            MatView = Matrix.CreateLookAt(CameraParam[0], CameraParam[1], Vector3.Up);
 
         }
 
