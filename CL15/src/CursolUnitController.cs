@@ -65,9 +65,7 @@ namespace CL15
                 // currently stands there.
                 case TYPE.MOVE:
 
-                    int unitnum = GameG_CL15.MapPoList[PoNum].Unit[(int)PoDir].BaseUnitNum;
-
-                    CL15G.UMark.Draw(unitnum , x , y);
+                    CL15G.UMark.Draw(GameG_CL15.MapPoList[PoNum].Unit[(int)PoDir].BaseUnitNum , x , y);
                     break;
             }
         }

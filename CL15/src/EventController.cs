@@ -191,8 +191,7 @@ namespace CL15
                 if (MaNum[1] != -1) posi_up = -30;
                 else posi_up = 22;
 
-                int mouth_copy_max = CL15D.GetInt(CL15D.FORMAT.EVENT, CurCoffeeNum, DEVENT.SAY_MA1_GRA + fpoint, EveSNum);
-                CharaTex[MaNum[i]].ChangeUseVertexNum(mouth_copy_max);
+                CharaTex[MaNum[i]].ChangeUseVertexNum(CL15D.GetInt(CL15D.FORMAT.EVENT, CurCoffeeNum, DEVENT.SAY_MA1_GRA + fpoint, EveSNum));
                 CharaTex[MaNum[i]].Draw(200, 98 + 95 * slide_cnt + posi_up, alpha);
                 CharaNameTex.ChangeUseVertexNum(MaNum[i]);
                 CharaNameTex.Draw(200, 215 + 95 * slide_cnt + posi_up, alpha);

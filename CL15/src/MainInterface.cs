@@ -387,9 +387,7 @@ namespace CL15
             DrawSystemWaku(Type.SLG, Move, draw);
             DrawMainButton(Type.SLG, Move, draw);
 
-            int unit = DrawUnitWindow(UnitWindowMove, draw, cursol_unit, money, GameG_CL15.SeiryokuList[seiryoku]);
-
-            return unit;
+            return DrawUnitWindow(UnitWindowMove, draw, cursol_unit, money, GameG_CL15.SeiryokuList[seiryoku]);
         }
 
         /// <summary>
@@ -672,11 +670,10 @@ namespace CL15
                 for (int i = CL15C.UNIT_MAKOUSYOU_START; i < CL15C.UNIT_MAKOUSYOU_END + 1; i++)
                 {
                     posx = defx + 445 + 7 + 43 * (i - CL15C.UNIT_MAKOUSYOU_START);
-                    int curunit = MasterunitList[i].HP_Up;
                     // An entry can be neither hovered nor clicked if its HP_Up is 0, its spirit
                     // cost is above the current Seishin, or the map check fails. The drawing loop
                     // below darkens the same entries.
-                    if (curunit == 0) continue;
+                    if (MasterunitList[i].HP_Up == 0) continue;
                     if (MasterunitList[i].CurSeishinCost > GameG_CL15.Seishin) continue;
                     if (CL15G.MapPoCont.CheckCanSelectMakousyouForList(i) == false) continue;
                     int cursolstatus = CL15G.UMark.GetCursolStatus(curpoint.X, curpoint.Y, posx, defy + 6);
@@ -978,7 +975,6 @@ namespace CL15
 
         public void DrawMainButton(Type type, int y_move, bool isonlydraw)
         {
-            int ret = -1;
             BUTTON_ORDER befor = this.B_Order;
 
             for (int i = 0; i < 3; i++)

@@ -459,8 +459,7 @@ namespace CL15
           // Each item adds 0.3 to its own multiplier, which is then multiplied with the combined
           // rate: 2 items give 1.6, so a 2.5 rate becomes 4.0 in the bonus calls.
           magic_rate = 1.0f + item_num * 3 / 10f;
-          string s_rate = magic_rate.ToString();
-          TextDraw_Blue.Draw("魔力値×" + s_rate, x + 300, y + 40, alpha);
+          TextDraw_Blue.Draw("魔力値×" + magic_rate.ToString(), x + 300, y + 40, alpha);
         }
 
 
@@ -468,7 +467,6 @@ namespace CL15
         if (block_num >= 1)
         {
           string str = "";
-          int draw_num = 0;
 
           // Only the newest block fades in with the reveal rate; earlier blocks are drawn at the
           // full window alpha.

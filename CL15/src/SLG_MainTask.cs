@@ -639,10 +639,9 @@ namespace CL15
                         //すでに攻撃済みの場合は、見ない
                         if (polist[i].Unit[p].TurnEnd == 2) continue;
 
-                        int to_pointnum = polist[i].Enemy_AttackTargetPoint;
                         // A slot attacks only when its power is more than half of the target
                         // point's total. Example: target power 100 needs more than 50.
-                        if (polist[i].Enemy_PointPartPower[p] > polist[to_pointnum].Enemy_PointPower / 2) E_Order.Add(new SLG_MainTask.EnemyThinkController.EnemyOrder(SLG_MainTask.EnemyThinkController.EnemyOrder.TYPE.ATTACK, i, p, polist[i].Enemy_AttackTargetPoint, polist[i].Enemy_AttackTargetPointPart));
+                        if (polist[i].Enemy_PointPartPower[p] > polist[to_point].Enemy_PointPower / 2) E_Order.Add(new SLG_MainTask.EnemyThinkController.EnemyOrder(SLG_MainTask.EnemyThinkController.EnemyOrder.TYPE.ATTACK, i, p, polist[i].Enemy_AttackTargetPoint, polist[i].Enemy_AttackTargetPointPart));
                     }
                 }
                 // This is an insertion sort by the base point's attack importance, highest first.
@@ -2956,8 +2955,7 @@ namespace CL15
 
 
 
-            int curselecteduniw = CurUnitCont.GetCurSelectedUnitListNum();
-            int selectNum = CL15G.MI.Draw_SLG(is_hojyoDraw, GameG_CL15.CurSeiryoku, GameG_CL15.SeiryokuList, curselecteduniw, GameG_CL15.SeiryokuList[GameG_CL15.PlayerSeiryoku].Money);
+            int selectNum = CL15G.MI.Draw_SLG(is_hojyoDraw, GameG_CL15.CurSeiryoku, GameG_CL15.SeiryokuList, CurUnitCont.GetCurSelectedUnitListNum(), GameG_CL15.SeiryokuList[GameG_CL15.PlayerSeiryoku].Money);
             if (selectNum != -1 && CurUnitCont.GetCurMode() == CursolUnitController.TYPE.NO)
             {
                 //カーソルに命令を読み込む
@@ -3223,8 +3221,7 @@ namespace CL15
                 CL15G.TreasureCont.DrawAndInput(GameG_CL15.MapMove.X, GameG_CL15.MapMove.Y, 255, false, GameG_CL15.MapPoList, GameG_CL15.CurSyahon, GameG_CL15.PlayerSeiryoku);
 
 
-                int curselecteduniw = CurUnitCont.GetCurSelectedUnitListNum();
-                int selectNum = CL15G.MI.Draw_SLG(is_hojyoDraw, GameG_CL15.CurSeiryoku, GameG_CL15.SeiryokuList, curselecteduniw, GameG_CL15.SeiryokuList[GameG_CL15.PlayerSeiryoku].Money);
+                int selectNum = CL15G.MI.Draw_SLG(is_hojyoDraw, GameG_CL15.CurSeiryoku, GameG_CL15.SeiryokuList, CurUnitCont.GetCurSelectedUnitListNum(), GameG_CL15.SeiryokuList[GameG_CL15.PlayerSeiryoku].Money);
                 if (selectNum != -1 && CurUnitCont.GetCurMode() == CursolUnitController.TYPE.NO)
                 {
                     //カーソルに命令を読み込む

@@ -163,8 +163,7 @@ namespace CL15
             SelectSyahonMojiTex.Draw( posx + 105, posy + 50, (int)alpha );
 
             // コメント
-			string Copy = CL15D.GetString( CL15D.FORMAT.MAPINFO, 0, DMAPINFO.COMMENT, select );
-			BlackText.Draw( Copy, posx + 22, posy + 261, alpha );
+			BlackText.Draw( CL15D.GetString( CL15D.FORMAT.MAPINFO, 0, DMAPINFO.COMMENT, select ), posx + 22, posy + 261, alpha );
 
 			return ret;
 		}

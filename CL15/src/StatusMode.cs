@@ -51,8 +51,7 @@ namespace CL15
             FadeTex = new Tex2D(16 , 1 , 0 , 0 , 1024 , 1024);
             FadeTex.SetTexUV(0 , 0 , 0 , 1024 , 1024);
 
-            Color def = new Color(50 , 20 , 20);
-            TDraw = new CobjOrgTextDraw(CL15G.FontData , 35 , 550 , def , 50);
+            TDraw = new CobjOrgTextDraw(CL15G.FontData , 35 , 550 , new Color(50 , 20 , 20) , 50);
 
             // Slot 0 idles and slot 1 runs the screen; MoveToStatusMode selects 1 and the end of
             // the fade-out selects 0.
@@ -191,8 +190,7 @@ namespace CL15
 
                 DrawSmallSuuji(GameG_CL15.UnitList[i].Lv , 130 + buf_x * 133 , 103 + buf_y * 70);
                 DrawSmallSuuji(GameG_CL15.UnitList[i].Exp , 130 + buf_x * 133 , 104 + buf_y * 70 + 13);
-                int hp = GameG_CL15.UnitList[i].HP_Up;
-                DrawSmallSuuji(hp , 130 + buf_x * 133 , 104 + buf_y * 70 + 26);
+                DrawSmallSuuji(GameG_CL15.UnitList[i].HP_Up , 130 + buf_x * 133 , 104 + buf_y * 70 + 26);
             }
 
             

@@ -283,8 +283,7 @@ namespace CL15
                 else if (CurMode == Mode.MAINTITLE)
                 {
 
-                    GARVALIX.CobjButton.ButtonStatus bs = SelectButton[i].GetButtonStatusAndDraw();
-                    if (bs == GARVALIX.CobjButton.ButtonStatus.CLICK)
+                    if (SelectButton[i].GetButtonStatusAndDraw() == GARVALIX.CobjButton.ButtonStatus.CLICK)
                     {
 
                         // Once a click is seen, CurMode leaves MAINTITLE, so the remaining buttons
@@ -300,11 +299,10 @@ namespace CL15
                     if (i == NextMode)
                     {
 
-                        int t = TitleSelFlickCount % 2;
                         // On even ticks the selected button is not drawn at all, which produces
                         // the flash. Its status is set back to NORMAL right after drawing so the
                         // effect frame does not persist.
-                        if (t == 1)
+                        if (TitleSelFlickCount % 2 == 1)
                         {
                             SelectButton[i].SetButtonStatus(GARVALIX.CobjButton.ButtonStatus.BUTTONEFFECT);
                             SelectButton[i].OnlyDraw();

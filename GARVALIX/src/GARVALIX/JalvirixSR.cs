@@ -119,9 +119,7 @@ namespace GARVALIX
                 return null;
             }
            
-            string[] returndata = AllData[CurLineNum].Split(Kugiri);
-
-            return returndata;
+            return AllData[CurLineNum].Split(Kugiri);
         }
 
         public string ReadString(int movedegree)

@@ -13,7 +13,6 @@ namespace GARVALIX
         {
             char[] setdata;//テキストデータを文字に分解したもの
             List<char> listdata;//テキストデータを文字に分解して、不要な文字を削除する前のリスト
-            string[] returndata;//返してあげる文字たち
 
             //文字を取得して、“ ”とtabを""@"に変換
             setdata = data.ToCharArray();
@@ -92,9 +91,7 @@ namespace GARVALIX
             setdata = listdata.ToArray();
             data = new string(setdata);
             // An empty line returns a one-element array holding an empty string.
-            returndata = data.Split('@');
-
-            return returndata;
+            return data.Split('@');
         }
 
     }

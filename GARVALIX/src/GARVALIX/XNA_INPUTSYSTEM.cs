@@ -556,8 +556,7 @@ namespace GARVALIX
 
         private Vector3 Convert(Vector4 a)
         {
-            Vector3 ret = new Vector3(a.X, a.Y, a.Z);
-            return (ret);
+            return new Vector3(a.X, a.Y, a.Z);
         }
         //視野の四角錐（体積）にあたり判定で使う球が含まれているか
         public bool IsTargetSphereInView(Vector3 target, float range)

@@ -393,10 +393,8 @@ namespace GARVALIX
             GV.P_Shader.EffectData = new List<Effect>();
 
             //シェーダー読み込み
-            Effect effect = Content.Load<Effect>("shade/NormalMesh");
-            GV.P_Shader.EffectData.Add(effect);
-            Effect effect2 = Content.Load<Effect>("shade/SkinMesh");
-            GV.P_Shader.EffectData.Add(effect2);
+            GV.P_Shader.EffectData.Add(Content.Load<Effect>("shade/NormalMesh"));
+            GV.P_Shader.EffectData.Add(Content.Load<Effect>("shade/SkinMesh"));
         }
     }
 

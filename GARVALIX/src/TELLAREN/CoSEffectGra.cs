@@ -78,24 +78,23 @@ namespace TELLAREN
                 // Text after '/' is dropped so a line can carry a trailing comment.
                 w = reader.ReadString(1).Split('/');
                 w = w[0].Split(',');
-                // D_TYPE.NORMAL is 0 here, so this only picks the first field; fields 1 to 6 are
-                // start, end, fade-in end, fade-out start, x, y and fields 7 to 9 are the tint.
-                if (w[(int)D_TYPE.NORMAL] == "Draw")
+                // Field 0 is the command; fields 1 to 6 are start, end, fade-in end, fade-out
+                // start, x, y and fields 7 to 9 are the tint.
+                if (w[0] == "Draw")
                 {
                     Color col = new Microsoft.Xna.Framework.Color(int.Parse(w[7]), int.Parse(w[8]), int.Parse(w[9]));
-                    DrawObject t = new DrawObject(
-                        int.Parse(w[(int)D_TYPE.NORMAL + 1]),
-                        int.Parse(w[(int)D_TYPE.NORMAL + 2]),
-                        int.Parse(w[(int)D_TYPE.NORMAL + 3]),
-                        int.Parse(w[(int)D_TYPE.NORMAL + 4]),
-                        int.Parse(w[(int)D_TYPE.NORMAL + 5]),
-                        int.Parse(w[(int)D_TYPE.NORMAL + 6]),
+                    DrawObj.Add(new DrawObject(
+                        int.Parse(w[1]),
+                        int.Parse(w[2]),
+                        int.Parse(w[3]),
+                        int.Parse(w[4]),
+                        int.Parse(w[5]),
+                        int.Parse(w[6]),
                         col,
                         this
-                        );
-                    DrawObj.Add(t);
+                        ));
                 }
-                else if (w[(int)D_TYPE.NORMAL] == "End")
+                else if (w[0] == "End")
                 {
                     // Only an End line leaves the loop; lines with any other first field are
                     // skipped.
