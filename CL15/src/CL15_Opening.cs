@@ -654,47 +654,47 @@ namespace CL15
         {//現在のランク
             if (GameG_CL15.IsBoss_Clear)
                 return 0;
-            int tmp_1 = 5;
+            int rank_kuroikiri = 5;
             if (5 <= Gekiha_Kuroikiri_All && Gekiha_Kuroikiri_All < 15)
-                tmp_1 = 4;
+                rank_kuroikiri = 4;
             else if (15 <= Gekiha_Kuroikiri_All && Gekiha_Kuroikiri_All < 30)
-                tmp_1 = 3;
+                rank_kuroikiri = 3;
             else if (30 <= Gekiha_Kuroikiri_All && Gekiha_Kuroikiri_All < 50)
-                tmp_1 = 2;
+                rank_kuroikiri = 2;
             else if (50 <= Gekiha_Kuroikiri_All)
-                tmp_1 = 1;
+                rank_kuroikiri = 1;
 
-            int tmp_2 = 6;
+            int rank_unit = 6;
             if (50 > Gekiha_Unit_All && Gekiha_Unit_All >= 25)
-                tmp_2 = 5;
+                rank_unit = 5;
             else if (75 > Gekiha_Unit_All && Gekiha_Unit_All >= 50)
-                tmp_2 = 4;
+                rank_unit = 4;
             else if (100 > Gekiha_Unit_All && Gekiha_Unit_All >= 75)
-                tmp_2 = 3;
+                rank_unit = 3;
             else if (125 > Gekiha_Unit_All && Gekiha_Unit_All >= 100)
-                tmp_2 = 2;
+                rank_unit = 2;
             else if (Gekiha_Unit_All >= 125)
-                tmp_2 = 1;
+                rank_unit = 1;
 
-            int tmp_3 = 6;
+            int rank_seiryoku = 6;
             if (20 > Gekiha_Seiryoku_All && Gekiha_Seiryoku_All >= 10)
-                tmp_3 = 5;
+                rank_seiryoku = 5;
             else if (30 > Gekiha_Seiryoku_All && Gekiha_Seiryoku_All >= 20)
-                tmp_3 = 4;
+                rank_seiryoku = 4;
             else if (40 > Gekiha_Seiryoku_All && Gekiha_Seiryoku_All >= 30)
-                tmp_3 = 3;
+                rank_seiryoku = 3;
             else if (50 > Gekiha_Seiryoku_All && Gekiha_Seiryoku_All >= 40)
-                tmp_3 = 2;
+                rank_seiryoku = 2;
             else if (Gekiha_Seiryoku_All >= 50)
-                tmp_3 = 1;
+                rank_seiryoku = 1;
 
             // Taking the largest value picks the worst of the three ranks.
-            int result = tmp_1;
-            if (result < tmp_2)
-                result = tmp_2;
+            int result = rank_kuroikiri;
+            if (result < rank_unit)
+                result = rank_unit;
 
-            if (result < tmp_3)
-                result = tmp_3;
+            if (result < rank_seiryoku)
+                result = rank_seiryoku;
 
             return result;
         }
@@ -941,8 +941,8 @@ namespace CL15
                     {
                         // Line i comes from sheet i/32, row i%32. Line 40, for example, is row 8
                         // of the second sheet.
-                        int tmp_tmptex = i / 32;
-                        int tmp_tmptex_num = i % 32;
+                        int sheet = i / 32;
+                        int row = i % 32;
                         // Lines are 26 px apart and move up 8 px per timer unit.
                         int y_pos = (int)((115 + 26 * i) - Timer * 8);
                         int tmp_alpha = 255;
@@ -959,8 +959,8 @@ namespace CL15
                         // Lines whose alpha has dropped to zero or below are not drawn at all.
                         if (tmp_alpha > 0)
                         {
-                            MessageTex[tmp_tmptex].ChangeUseVertexNum(tmp_tmptex_num);
-                            MessageTex[tmp_tmptex].Draw(
+                            MessageTex[sheet].ChangeUseVertexNum(row);
+                            MessageTex[sheet].Draw(
                                 70,
                                 y_pos,
                                 tmp_alpha

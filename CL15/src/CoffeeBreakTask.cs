@@ -139,20 +139,20 @@ namespace CL15
         {
             if (sr.ReadString(1) != "EveIsAlready")
                 MsgBox.Show("EveIsAlready命令が見つかりません");
-            int num = sr.ReadInt(1);
+            int coffee_num = sr.ReadInt(1);
             // Writes into existing slots, so the saved count must not exceed
             // MAX_COFFEE_BREAK_PHASENUM.
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < coffee_num; i++)
                 IsAreadyCoffeeNum[i] = sr.ReadInt(1);
             if (GameG_CL15.IsAreadyChoise_Event != null)
                 GameG_CL15.IsAreadyChoise_Event.Clear();
             GameG_CL15.IsAreadyChoise_Event = new List<List<int>>();
-            int num2 = sr.ReadInt(1);
-            for (int i = 0; i < num2; i++)
+            int place_num = sr.ReadInt(1);
+            for (int i = 0; i < place_num; i++)
             {
                 GameG_CL15.IsAreadyChoise_Event.Add(new List<int>());
-                int num3 = sr.ReadInt(1);
-                for (int j = 0; j < num3; j++)
+                int choice_num = sr.ReadInt(1);
+                for (int j = 0; j < choice_num; j++)
                     GameG_CL15.IsAreadyChoise_Event[i].Add(sr.ReadInt(1));
             }
 
@@ -162,13 +162,13 @@ namespace CL15
                 EveParamList_OnlyForDataLoad.Clear();
 
             EveParamList_OnlyForDataLoad = new List<List<EventParam>>();
-            num2 = sr.ReadInt(1);
+            place_num = sr.ReadInt(1);
             EveParamList_OnlyForDataLoad = new List<List<EventParam>>();
-            for (int i = 0; i < num2; i++)
+            for (int i = 0; i < place_num; i++)
             {
                 EveParamList_OnlyForDataLoad.Add(new List<EventParam>());
-                int num3 = sr.ReadInt(1);
-                for (int j = 0; j < num3; j++)
+                int choice_num = sr.ReadInt(1);
+                for (int j = 0; j < choice_num; j++)
                 {
                     // Each EventParam is constructed with its place and choice index before
                     // reading its own fields.
@@ -176,7 +176,7 @@ namespace CL15
                     EveParamList_OnlyForDataLoad[i][j].Load(sr);
                 }
             }
-            if (num2 != 0)
+            if (place_num != 0)
             {
                 TargetCoffeeNum = sr.ReadInt(1);
             }
@@ -576,14 +576,14 @@ namespace CL15
                     {
                         // The book columns are read as consecutive enum values, MAKOUSYOU1 and
                         // then the next one. A "-1" cell ends the list.
-                        string data_debug = CL15D.GetString(CL15D.FORMAT.EVENT, eve_num, DEVENT.MAKOUSYOU1 + j, i);
-                        if (data_debug == "-1")//空欄だよ。「-1」だと空白。
+                        string makousyou_name = CL15D.GetString(CL15D.FORMAT.EVENT, eve_num, DEVENT.MAKOUSYOU1 + j, i);
+                        if (makousyou_name == "-1")//空欄だよ。「-1」だと空白。
                         {
                             break;
                         }
                         else
                         {
-                            int makousyou_num = GetMakousyouNum(data_debug);
+                            int makousyou_num = GetMakousyouNum(makousyou_name);
                             EveParamList[i][card_num].Makousyou.Add(makousyou_num);
                         }
                     }

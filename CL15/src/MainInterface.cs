@@ -455,18 +455,18 @@ namespace CL15
 
             // A message of more than one line raises the frame to -73 instead of -50 so that the
             // extra line fits.
-            int ispace = InfoWakuMessage.Split('\n').Length;
+            int num_line = InfoWakuMessage.Split('\n').Length;
 
             switch (InfoMoveStatus)
             {
                 case 0:
                     InfoMove = InfoMove - (int)(GV.P_Timer.GetDeltaTime() * 300.0f);
-                    if (InfoMove <= -50 && ispace==1)
+                    if (InfoMove <= -50 && num_line==1)
                     {
                         InfoMove = -50;
                         InfoMoveStatus = 1;
                     }
-                    else if (InfoMove <= -73 && ispace != 1)
+                    else if (InfoMove <= -73 && num_line != 1)
                     {
                         InfoMove = -73;
                         InfoMoveStatus = 1;

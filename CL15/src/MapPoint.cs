@@ -123,14 +123,14 @@ namespace CL15
             // stored as -1, so the list always has four entries in direction order.
             for (int i = 0; i < 4; i++)
             {
-                int tmp8 = CL15D.GetInt(CL15D.FORMAT.MAP, syahon,
+                int next_po = CL15D.GetInt(CL15D.FORMAT.MAP, syahon,
                     DMAP.LINK_0 + i, num_sdata);
-                if (tmp8 != -1)
+                if (next_po != -1)
                     if (CL15D.GetInt(CL15D.FORMAT.MAP, syahon, DMAP.NOUSE,
-                        tmp8) == 1)
-                        tmp8 = -1;
+                        next_po) == 1)
+                        next_po = -1;
 
-                NextPointNum.Add(tmp8);
+                NextPointNum.Add(next_po);
             }
 
 
@@ -168,8 +168,8 @@ namespace CL15
             // two built slots would run past the end of Unit.
             CurSeiryoku = sr.ReadInt(1);
            
-            int tmparrst = sr.ReadInt(1);
-            for (int i = 0; i < tmparrst; i++)
+            int num_unit = sr.ReadInt(1);
+            for (int i = 0; i < num_unit; i++)
                 Unit[i].Load(sr);
         }
 
@@ -198,11 +198,11 @@ namespace CL15
         /// </summary>
         public void CalcPointPower()
         {
-            // The flag is set when at least one slot holds a unit, despite its name.
-            bool isnosetunit = false;
+            // The flag is set when at least one slot holds a unit.
+            bool issetunit = false;
             for (int i = 0; i < Unit.Length; i++)
                 if (Unit[i].BaseUnitNum != CL15C.NOUNIT)
-                    isnosetunit = true;
+                    issetunit = true;
 
             //いったん初期化する
             for (int i = 0; i < Enemy_PointPartPower.Length; i++)
@@ -210,7 +210,7 @@ namespace CL15
 
             // With no units the point power is -1 and each slot power 0, which is not the same as
             // an occupied point whose units have 0 HP.
-            if (isnosetunit == false)
+            if (issetunit == false)
             {
                 Enemy_PointPower = -1;
                 for (int i = 0; i < Enemy_PointPartPower.Length; i++)

@@ -39,11 +39,11 @@ namespace CL15
                 MapPointTex.SetTexUV(i, 128 * i, 256, 128, 128);
             }
 
-            int tmp7 = 49;
+            int seiryoku_name_num = CL15C.NUM_SEIRYOKU + 1;
             // One 16 pixel high name strip per entry; entry CL15C.NUM_SEIRYOKU is the shared label
             // that non-main factions draw instead of their own.
-            SeiryokuNameTex = new Tex2D(15, tmp7, 0, 0, 128, 16);
-            for (int i = 0; i < tmp7; i++)
+            SeiryokuNameTex = new Tex2D(15, seiryoku_name_num, 0, 0, 128, 16);
+            for (int i = 0; i < seiryoku_name_num; i++)
             {
                 SeiryokuNameTex.SetTexUV(i, 0, 16 * i, 128, 16);
             }
@@ -130,9 +130,9 @@ namespace CL15
         {
             // Returns the faction number of a clicked main faction, or -1, and draws hovered
             // points with frame 2.
-            int select_decision_po_num = -1;
+            int select_decision_seiryoku = -1;
 
-            int tmp1 = -1;
+            int hover_seiryoku = -1;
 
             int texvertexnum = 0;
 
@@ -164,14 +164,14 @@ namespace CL15
                     {
                         // Hovering any selectable faction marks it for highlighting, but only a
                         // main faction can be chosen by a click.
-                        tmp1 = mplist[i].CurSeiryoku;
+                        hover_seiryoku = mplist[i].CurSeiryoku;
                         if (GameG_CL15.SeiryokuList[mplist[i].CurSeiryoku].SType == SeiryokuParam.SeiryokuType.MAIN)
                         {
                             // Here ON (held) is tested rather than LEFT (the release frame),
                             // so the click counts on every frame the button is held.
                             if (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT) ==
                                 BUTTONSTATUS.ON && y < CL15G.WindowHeight - 31)
-                                select_decision_po_num = tmp1;
+                                select_decision_seiryoku = hover_seiryoku;
                         }
                     }
                 }
@@ -198,7 +198,7 @@ namespace CL15
                 }
                 else
                 {
-                    if (tmp1 == mplist[i].CurSeiryoku)
+                    if (hover_seiryoku == mplist[i].CurSeiryoku)
                     {
                         texvertexnum = 2;
                     }
@@ -250,7 +250,7 @@ namespace CL15
 						 );
 				}
 			}
-            return select_decision_po_num;
+            return select_decision_seiryoku;
         }
 
 
@@ -429,10 +429,10 @@ namespace CL15
                 // The cursor list index is offset by 10 and moved into the unit list range that
                 // starts at CL15C.UNIT_MAKOUSYOU_START; for example a list index of 12 becomes
                 // START + 2.
-                int tmp9 = cursoled_unitlistnum - 10 + CL15C.UNIT_MAKOUSYOU_START;
-                if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, GameG_CL15.UnitList[tmp9].BaseUnitNum) == 2)
+                int unitlist_num = cursoled_unitlistnum - 10 + CL15C.UNIT_MAKOUSYOU_START;
+                if (CL15D.GetInt(CL15D.FORMAT.UNIT, 0, DUNIT.TYPE, GameG_CL15.UnitList[unitlist_num].BaseUnitNum) == 2)
                 {
-                    justmarkseiretu_syurui = GameG_CL15.UnitList[tmp9].BaseUnitNum;
+                    justmarkseiretu_syurui = GameG_CL15.UnitList[unitlist_num].BaseUnitNum;
                      Point tmp = GetCanSetMakousyouPoint(justmarkseiretu_syurui);
                     justmarkseiretu_po_num = tmp.X;
                     justmarkseiretu_popart_num = tmp.Y;

@@ -242,12 +242,12 @@ namespace CL15
                     // The special unit's number is drawn from just past UNIT_MAKOUSYOU_END up to
                     // the map's maximum. Its HP is reduced by the item value, with a minimum of
                     // 15.
-                    int olimit_num = JalvirixFunc.GetRandomNum(CL15C.UNIT_MAKOUSYOU_END + 1, CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_MAXNUM,GameG_CL15.CurSyahon)+1);
-                    int ohp = CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_HP, GameG_CL15.CurSyahon);
-                    ohp -= (int)GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Taiyou_No_Kagami].ItemSyoriCalc();
-                    if (ohp < 15) ohp = 15;
+                    int kuroikiri_unitnum = JalvirixFunc.GetRandomNum(CL15C.UNIT_MAKOUSYOU_END + 1, CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_MAXNUM,GameG_CL15.CurSyahon)+1);
+                    int kuroikiri_hp = CL15D.GetInt(CL15D.FORMAT.MAPINFO, 0, DMAPINFO.KUROIKIRI_HP, GameG_CL15.CurSyahon);
+                    kuroikiri_hp -= (int)GameG_CL15.ItemList[(int)ItemParam.ITEM_NAME.Taiyou_No_Kagami].ItemSyoriCalc();
+                    if (kuroikiri_hp < 15) kuroikiri_hp = 15;
 
-                    CL15G.MapPoCont.SetUnit(E_Think.E_Order[i].TargetPoint, E_Think.E_Order[i].TargetPointPart, olimit_num, ohp, true, GameG_CL15.CurSeiryoku, GameG_CL15.PlayerSeiryoku);
+                    CL15G.MapPoCont.SetUnit(E_Think.E_Order[i].TargetPoint, E_Think.E_Order[i].TargetPointPart, kuroikiri_unitnum, kuroikiri_hp, true, GameG_CL15.CurSeiryoku, GameG_CL15.PlayerSeiryoku);
                 }
                 else
                 {
@@ -1936,8 +1936,8 @@ namespace CL15
 
                     // This is the other slot of the attacker's point, which is the chained
                     // attacker's slot. It is 1 when the base slot is 0, and 0 otherwise.
-                    int pre_seiryoku = 0;
-                    if (BasePoPartNum == 0) pre_seiryoku = 1;
+                    int renkei_po = 0;
+                    if (BasePoPartNum == 0) renkei_po = 1;
 
                     //アイテムによるダメージ補正処理を入れる
                     if (isattack && polist[BasePoNum].CurSeiryoku == GameG_CL15.PlayerSeiryoku)
@@ -2015,7 +2015,7 @@ namespace CL15
                     }
                     else if (isrenkei)
                     {
-                        attack_unit = polist[BasePoNum].Unit[pre_seiryoku];
+                        attack_unit = polist[BasePoNum].Unit[renkei_po];
                         int target_part = TargetPoPartNum[ismulti];
                         if (target_part == 2) target_part = 0;
                         diffence_unit = polist[TargetPoNum].Unit[target_part];
@@ -3003,7 +3003,7 @@ namespace CL15
         public void Enemy_5()
         {
             bool is_hojyoDraw = true;
-            int boss_charge_bunus = 0;
+            int white_back_mode = 0;
             bool is_kanryo = false;
 
             Point cur_point = GV.P_Input.GetCurPoint();
@@ -3192,7 +3192,7 @@ namespace CL15
                         GameG_CL15.AddLap();
                         InfoWindowCont.Reset();
                         FuncNumber = 0;
-                        boss_charge_bunus = 2;
+                        white_back_mode = 2;
                         
                         GameG_CL15.UnloadSyahon();
                     }
@@ -3206,7 +3206,7 @@ namespace CL15
             {
                 InfoWindowCont.DrawWindow(true);
             }
-            else if (boss_charge_bunus == 2)
+            else if (white_back_mode == 2)
             {
                 WhiteBackTex.Draw();
             }
@@ -3239,7 +3239,7 @@ namespace CL15
                 CurUnitCont.DrawAndGetInput(cur_point.X, cur_point.Y);
                 InfoWindowCont.DrawWindow(false);
 
-                if (boss_charge_bunus == 1) WhiteBackTex.Draw();
+                if (white_back_mode == 1) WhiteBackTex.Draw();
                 FadeinWhiteTex.Draw(FadeAlpha);
             }
         }

@@ -1,19 +1,19 @@
 namespace GARVALIX
 {
     /// <summary>
-    /// Ping-pongs between MinNum and MaxNum. Flag is true while rising.
+    /// Ping-pongs between MinNum and MaxNum. IsRising is true while rising.
     /// </summary>
     public class JalvirixTimer
     {
-        private bool Flag = false;
+        private bool IsRising = false;
         private float Data = 0.00f;
         private float MaxNum = 0.00f;
         private float MinNum = 0.00f;
         private int Speed = 0;
 
         /// <summary>
-        /// Speed is a multiplier on the frame delta per second of change. Flag starts false, so the
-        /// value first falls toward MinNum.
+        /// Speed is a multiplier on the frame delta per second of change. IsRising starts false, so
+        /// the value first falls toward MinNum.
         /// </summary>
         public JalvirixTimer(float initnum, float maxnum, float minnum, int speed)
         {
@@ -25,14 +25,14 @@ namespace GARVALIX
 
         public float Calc()
         {
-            if(Flag)
+            if(IsRising)
             {
                 Data += (float)GV.P_Timer.GetDeltaTime(true) * Speed;
                 // Clamps to the bound, and the excess beyond it is discarded.
                 if (Data >= MaxNum)
                 {
                     Data = MaxNum;
-                    Flag = false;
+                    IsRising = false;
                 }
             }
             else
@@ -41,7 +41,7 @@ namespace GARVALIX
                 if (Data <= MinNum)
                 {
                     Data = MinNum;
-                    Flag = true;
+                    IsRising = true;
                 }
             }
 

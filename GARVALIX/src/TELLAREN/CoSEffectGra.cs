@@ -155,18 +155,18 @@ namespace TELLAREN
                 Col = col;
             }
 
-            public void Draw(int cur_frame_aa, int x, int y)
+            public void Draw(int cur_frame, int x, int y)
             {
                 int loop_frame = -1;
                 // loop_frame counts from this sprite's own start, so the sheet cell advances one
                 // per frame after StartFrame.
-                if (cur_frame_aa >= StartFrame) loop_frame = cur_frame_aa - StartFrame;
+                if (cur_frame >= StartFrame) loop_frame = cur_frame - StartFrame;
                 if (loop_frame == -1) return;
                 // EndFrame is relative to StartFrame and inclusive: the sprite draws for EndFrame
                 // + 1 frames.
                 if (loop_frame > EndFrame) return;
 
-                int col = 255;
+                int alpha = 255;
                 
                 // A fade-in and a fade-out can both be set; each applies within its own frames.
                 if (Fadein_End_Frame != 0)
@@ -176,7 +176,7 @@ namespace TELLAREN
                         // The +1 keeps the first frame visible; e.g. Fadein_End_Frame 4 gives
                         // alpha 51, 102, 153, 204 on frames 0 to 3, then 255.
                         float df = ((float)loop_frame + 1f) / ((float)Fadein_End_Frame + 1f);
-                        col = (int)((float)col * df);
+                        alpha = (int)((float)alpha * df);
                     }
                 }
                 if (Fadeout_Start_Frame != EndFrame)
@@ -186,7 +186,7 @@ namespace TELLAREN
                         // Falls from near full toward 1/(span+1); e.g. end 10, start 6: frame 7
                         // gives 4/5 of 255 = 204, frame 10 gives 51.
                         float df = ((float)EndFrame - (float)loop_frame + 1f) / ((float)EndFrame - (float)Fadeout_Start_Frame + 1f);
-                        col = (int)((float)col * df);
+                        alpha = (int)((float)alpha * df);
                     }
                 }
 
@@ -195,7 +195,7 @@ namespace TELLAREN
                 // Selects the sheet cell by loop_frame, so the sheet needs at least EndFrame + 1
                 // cells.
                 BaseGra.Tex.ChangeUseVertexNum(loop_frame);
-                BaseGra.Tex.Draw(Posi_X + x, Posi_Y+y, col);
+                BaseGra.Tex.Draw(Posi_X + x, Posi_Y+y, alpha);
             }
         }
 
