@@ -41,7 +41,7 @@ namespace CL15
 
 		public enum SeiryokuType
 		{
-			MAIN,		//(デザ用(本編ステ分할당された勢力5＋プレイヤー))
+			MAIN,		//(デザ用(本編ステ分に割り当てられた勢力5＋プレイヤー))
 			DOKURITU,	//(ゲームで使われている地方勢力)
 		};
 		public SeiryokuType SType = SeiryokuType.MAIN;
