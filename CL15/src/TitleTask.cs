@@ -62,7 +62,7 @@ namespace CL15
         {
             MainFunc = new GARVALIX.taskMainFunc[3];
             MainFunc[0] = Title_0;
-            MainFunc[1] = Opening_1;
+            MainFunc[1] = MainTitle_1;
             MainFunc[2] = Wait_2;
             LogoTex = new GARVALIX.Tex2D(0, 1, 0, 0, 512, 64);
             LogoTex.SetTexUV(0, 0, 0, 512, 64);
@@ -189,7 +189,7 @@ namespace CL15
         }
 
 
-        public void Opening_1()
+        public void MainTitle_1()
         {
 
             DrawMainTitle(true);
